@@ -27,7 +27,7 @@ namespace PelneRix
         {
             // Set before the window is shown so that WindowStartupLocation="CenterOwner" has an
             // owner to center on.
-            this.Owner = App.Current.MainWindow;
+            this.Owner = Application.Current.MainWindow;
 
             InitializeComponent();
 

@@ -4,9 +4,7 @@ using PMM2.WPF.LocalizationResources;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;
-using PMM2.WPF.Views.TabViews.ConfigurationTabViews;
 using PMM2.WPF.Classes.Settings;
-using PMM2.WPF.Controls.ToggleSwitch;
 
 namespace PMM2.WPF.Collections
 {

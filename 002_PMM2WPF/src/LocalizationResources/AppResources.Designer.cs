@@ -2767,5 +2767,89 @@ namespace PMM2.WPF.LocalizationResources {
                 return ResourceManager.GetString("WebTransferInfo_typeThisInfo", resourceCulture);
             }
         }
+        
+        public static string Cancel {
+            get {
+                return ResourceManager.GetString("Cancel", resourceCulture);
+            }
+        }
+        
+        public static string CheckForUpdateQuestion {
+            get {
+                return ResourceManager.GetString("CheckForUpdateQuestion", resourceCulture);
+            }
+        }
+        
+        public static string Hour {
+            get {
+                return ResourceManager.GetString("Hour", resourceCulture);
+            }
+        }
+        
+        public static string MainButton_Browes {
+            get {
+                return ResourceManager.GetString("MainButton_Browes", resourceCulture);
+            }
+        }
+        
+        public static string MainButton_Continue {
+            get {
+                return ResourceManager.GetString("MainButton_Continue", resourceCulture);
+            }
+        }
+        
+        public static string MainButton_Folder {
+            get {
+                return ResourceManager.GetString("MainButton_Folder", resourceCulture);
+            }
+        }
+        
+        public static string MainButton_Verify {
+            get {
+                return ResourceManager.GetString("MainButton_Verify", resourceCulture);
+            }
+        }
+        
+        public static string Minute {
+            get {
+                return ResourceManager.GetString("Minute", resourceCulture);
+            }
+        }
+        
+        public static string NoText {
+            get {
+                return ResourceManager.GetString("NoText", resourceCulture);
+            }
+        }
+        
+        public static string NoText_Line1 {
+            get {
+                return ResourceManager.GetString("NoText_Line1", resourceCulture);
+            }
+        }
+        
+        public static string NoText_Line2 {
+            get {
+                return ResourceManager.GetString("NoText_Line2", resourceCulture);
+            }
+        }
+        
+        public static string NoText_Line3 {
+            get {
+                return ResourceManager.GetString("NoText_Line3", resourceCulture);
+            }
+        }
+        
+        public static string Seconds {
+            get {
+                return ResourceManager.GetString("Seconds", resourceCulture);
+            }
+        }
+        
+        public static string YesText {
+            get {
+                return ResourceManager.GetString("YesText", resourceCulture);
+            }
+        }
     }
 }

@@ -1,5 +1,4 @@
 using PMM2.WPF.Classes;
-using PMM2.WPF.Classes.Meter;
 using PMM2.WPF.Collections;
 using System;
 using System.Collections.Generic;

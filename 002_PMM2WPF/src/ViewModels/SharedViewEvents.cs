@@ -1,5 +1,4 @@
 using PMM2.WPF.Classes;
-using PMM2.WPF.Classes.Meter;
 using PMM2.WPF.Classes.Settings;
 
 namespace PMM2.WPF.ViewModels

@@ -166,6 +166,7 @@ namespace WPFLoader
                     MessageLable.Content = "Starting PMM2 Application.";
 
                     await Task.Delay(3000);
+                    CommitEmbeddedInstallation();
                 }
                 else
                 {

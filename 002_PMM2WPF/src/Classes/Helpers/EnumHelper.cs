@@ -43,7 +43,7 @@ namespace PMM2.WPF.Classes.Helpers
         /// Label order is DescriptionAttribute, then resource translation, then member name. An
         /// undefined number or combined flags makes GetField return null, and the next line throws.
         /// </summary>
-        public static String GetDescription(Enum value)
+        public static String GetDescription(this Enum value)
         {
             FieldInfo fi = value.GetType().GetField(value.ToString());
 
@@ -107,7 +107,7 @@ namespace PMM2.WPF.Classes.Helpers
         /// only when the member has no translation. No match returns default(T), which cannot be
         /// told apart from a match on the member with value 0.
         /// </summary>
-        public static T GetValueFromDescription<T>(String desc) where T : Enum
+        public static T GetValueFromDescription<T>(this String desc) where T : Enum
         {
             var type = typeof(T);
 

@@ -1,4 +1,3 @@
-using PMM2.WPF.ViewModels.Methods;
 
 using System;
 using System.IO;

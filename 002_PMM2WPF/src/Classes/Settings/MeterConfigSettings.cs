@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using PMM2.WPF.Classes.Helpers;
 using PMM2.WPF.Collections;
-using Meggersoft.Pmm2.Common;
-using Meggersoft.Pmm2.Instrument;
 using PMM2.WPF.Classes.Profiles;
 using System.Linq;
 using System.Windows;

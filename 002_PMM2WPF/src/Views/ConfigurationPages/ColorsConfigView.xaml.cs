@@ -1,4 +1,3 @@
-using PMM2.WPF.Classes.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using PMM2.WPF.Classes.Messaging;
 using static PMM2.WPF.Controllers.MeterReadingService;
 
 namespace PMM2.WPF.Views.ConfigurationPages

@@ -51,15 +51,15 @@ namespace PMM2.WPF.Views.ConfigurationPages
             // Bindings created without a Source resolve against this ConfigSettings instance.
             DataContext = _App.CommonCollections.ConfigSettings; // have to have this in order for the 2 way bind to work
 
-            BrightnessValueTextBox.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding { Path = new PropertyPath(nameof(ConfigSettings.ApplicationBrightness)), Mode = BindingMode.TwoWay });
-            EntryIdleTimeThreshold.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding { Path = new PropertyPath(nameof(ConfigSettings.ScreenTimeOutBattery)), Mode = BindingMode.TwoWay });
-            EntryIdleTimeThresholdPluggedIn.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding { Path = new PropertyPath(nameof(ConfigSettings.ScreenTimeOutPluggedIn)), Mode = BindingMode.TwoWay });
+            BrightnessValueTextBox.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding { Path = new PropertyPath(nameof(MeterConfigSettings.ApplicationBrightness)), Mode = BindingMode.TwoWay });
+            EntryIdleTimeThreshold.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding { Path = new PropertyPath(nameof(MeterConfigSettings.ScreenTimeOutBattery)), Mode = BindingMode.TwoWay });
+            EntryIdleTimeThresholdPluggedIn.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding { Path = new PropertyPath(nameof(MeterConfigSettings.ScreenTimeOutPluggedIn)), Mode = BindingMode.TwoWay });
 
             // An explicit Source binds this toggle to the logger rather than to ConfigSettings.
-            ToggleEnableLogging.SetBinding(ToggleButton.IsCheckedProperty, new Binding { Source = _App.Nlogger, Path = new PropertyPath(nameof(NLogger.IsEnabled)), Mode = BindingMode.TwoWay });
+            ToggleEnableLogging.SetBinding(ToggleButton.IsCheckedProperty, new Binding { Source = _App.Nlogger, Path = new PropertyPath(nameof(Logger.IsEnabled)), Mode = BindingMode.TwoWay });
 
             EntryChannel4Label.SetBinding(TextBox.TextProperty, nameof(_App.CommonCollections.ConfigSettings.Channel4Label));
-            PretriggerSamplesTextBox.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding(nameof(ConfigSettings.PretriggerSamples)) { Mode = BindingMode.TwoWay });
+            PretriggerSamplesTextBox.SetBinding(Syncfusion.Windows.Shared.DoubleTextBox.ValueProperty, new Binding(nameof(MeterConfigSettings.PretriggerSamples)) { Mode = BindingMode.TwoWay });
 
             // The explicit Source binds this box to CommonCollections rather than to
             // ConfigSettings.
@@ -120,7 +120,7 @@ namespace PMM2.WPF.Views.ConfigurationPages
 
                                 if (ynd.IsYes)
                                 {
-                                    _App.CommonCollections.CheckForDefaultUserForms(forceResetToDefault: true);
+                                    _App.CommonCollections.CheckForDefaultUserForms(reset: true);
                                 }
                                 else
                                 {

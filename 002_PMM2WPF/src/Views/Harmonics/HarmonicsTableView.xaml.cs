@@ -1,4 +1,3 @@
-using PMM2.Views.Harmonics.ViewModel;
 using PMM2.WPF.Classes.Helpers;
 using PMM2.WPF.Classes.Settings;
 using PMM2.WPF.Logging;

@@ -1,4 +1,3 @@
-using PMM2.WPF.Classes.ChartSeries;
 using PMM2.WPF.Classes.Helpers;
 using PMM2.WPF.Classes.Settings;
 using PMM2.WPF.Collections;

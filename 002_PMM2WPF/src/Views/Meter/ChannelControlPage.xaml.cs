@@ -156,9 +156,9 @@ namespace PMM2.WPF.Views.Meter
                 if (_App.CommonCollections.ConfigSettings.ChannelConfig.SelectedType == MeterConfigSettings.ChannelType.Voltage)
                     picker.InitializePicker<ChannelRangeSetting>("RangeName", _App.CommonCollections.ConfigSettings.ChannelConfig.VoltageChannelRanges, new List<int> { }, new List<Thickness> { });
                 else if (channelItem.ChannelItemNdx < 3)
-                    picker.InitializePicker<ChannelRangeSetting>("RangeName", _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelRanges.Where(r => r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.All || r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.NotChannel4).ToList(), new List<int> { }, new List<Thickness> { });
+                    picker.InitializePicker<ChannelRangeSetting>("RangeName", _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelRanges.Where(r => r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.AllChannels || r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.NotChannel4).ToList(), new List<int> { }, new List<Thickness> { });
                 else
-                    picker.InitializePicker<ChannelRangeSetting>("RangeName", _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelRanges.Where(r => r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.All || r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.Channel4).ToList(), new List<int> { }, new List<Thickness> { });
+                    picker.InitializePicker<ChannelRangeSetting>("RangeName", _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelRanges.Where(r => r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.AllChannels || r.RangeOnChannel == ChannelConfigSettings.RangeOnChannel.Channel4).ToList(), new List<int> { }, new List<Thickness> { });
 
                 PopupPickerDlg vpopupPickerDlg = new PopupPickerDlg(_App.MainWindow, picker, false);
                 vpopupPickerDlg.Closing += (sender2, e2) => { if (!string.IsNullOrEmpty(picker.SelectedButtonText)) _App.CommonCollections.ConfigSettings.ChannelConfig.ChannelTableItems[channelItem.ChannelItemNdx].RangeBinding = picker.SelectedButtonText; };

@@ -220,7 +220,7 @@ namespace PMM2.WPF.Views.Meter
                 }
             }
         }
-        public void ShowConWindow(bool refresh)
+        public void ShowConWindow(bool refresh = true)
         {
             if (refresh && !_DeviceDetecter.IsDetectDevicesRunning)
             {
@@ -389,7 +389,7 @@ namespace PMM2.WPF.Views.Meter
 
                     catch (Exception ex)
                     {
-                        LogHelper.LogError(message: "Issue saving last connected instrment", ex: ex);
+                        LogHelper.LogError(msg: "Issue saving last connected instrment", exception: ex);
                     }
                 }
                 CheckForFirmware();

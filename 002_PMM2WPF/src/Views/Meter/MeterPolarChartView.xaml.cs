@@ -1,11 +1,8 @@
 using PMM2.WPF.Classes.Helpers;
 using PMM2.WPF.Classes.Settings;
 using PMM2.WPF.Collections;
-using PMM2.WPF.CommonCollections;
-using PMM2.WPF.Events;
 using PMM2.WPF.Logging;
 using PMM2.WPF.MeterDataModel;
-using PMM2.WPF.Models;
 using PMM2.WPF.LocalizationResources;
 using PMM2.WPF.Views.Meter.ViewModel;
 using Syncfusion.Licensing;

@@ -1,5 +1,5 @@
 using PMM2.WPF.Classes.Helpers;
-using PMM2.WPF.Classes.MeterTable;
+using static PMM2.WPF.Classes.MeterTable;
 using PMM2.WPF.Classes.Settings;
 using PMM2.WPF.Collections;
 using PMM2.WPF.LocalizationResources;
@@ -135,7 +135,7 @@ namespace PMM2.WPF.Views.Meter
             UpdateConfigurableStyles(_ConfigSettings);
         }
 
-        public async void SetChartType(WaveformChartType chartType, BinaryInputPlotType plotType, bool fullScreenButtonVisible)
+        public async void SetChartType(WaveformChartType chartType, BinaryInputPlotType plotType, bool fullScreenButtonVisible = true)
         {
             await _Semaphore.WaitAsync();
             _FullScreenButtonVisible = fullScreenButtonVisible;

@@ -1,7 +1,6 @@
 using PMM2.WPF.Classes;
 using PMM2.WPF.Collections;
-using PMM2.WPF.Collections.CommonCollections;
-using PMM2.WPF.Collections.MeterCommons;
+using static PMM2.WPF.Collections.CommonCollections;
 using PMM2.WPF.LocalizationResources;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using PMM2.WPF.LocalizationResources;
-using PMM2.WPF.ResultModels;
 using Syncfusion.UI.Xaml.Charts;
 using System.Linq;
 using System.Windows;

@@ -4,7 +4,6 @@ using PMM2.WPF.Classes.Settings;
 using PMM2.WPF.Collections;
 using PMM2.WPF.Controllers;
 using PMM2.WPF.LocalizationResources;
-using PMM2.WPF.ResultModels;
 using PMM2.WPF.ViewModels;
 using PMM2.WPF.Views.Popups;
 using System;

@@ -5,9 +5,7 @@ using Syncfusion.UI.Xaml.Charts;
 using PMM2.WPF.Views.Meter.ViewModel;
 using PMM2.WPF.ViewModels;
 using PMM2.WPF.Classes;
-using static PMM2.WPF.Views.Meter.ViewModel.TableResults;
 using PMM2.WPF.MeterDataModel;
-using static PMM2.WPF.Views.Meter.ViewModel.ResultMatrix;
 using PMM2.WPF.Collections;
 
 namespace PMM2.WPF.Views.Meter

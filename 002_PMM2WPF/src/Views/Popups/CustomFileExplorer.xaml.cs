@@ -1,6 +1,5 @@
 using PMM2.WPF.Collections;
 using PMM2.WPF.Classes.Helpers;
-using PMM2.WPF.Classes.PmmFileHandling.UserForms;
 using PMM2.WPF.LocalizationResources;
 using System;
 using System.Collections.Generic;

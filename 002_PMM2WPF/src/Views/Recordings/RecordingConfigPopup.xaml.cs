@@ -2,7 +2,6 @@ using PMM2.WPF.LocalizationResources;
 using PMM2.WPF.Classes.Helpers;
 using PMM2.WPF.Collections;
 using PMM2.WPF.Logging;
-using PMM2.WPF.Utils;
 using PMM2.WPF.ViewModels;
 using PMM2.WPF.Views.CustomUserForms;
 using PMM2.WPF.Views.Popups;
@@ -18,10 +17,7 @@ using System.Windows.Media;
 using Syncfusion.UI.Xaml.Grid;
 using System.Windows.Threading;
 using System.Runtime;
-using PMM2.WPF.Classes.LoggedData;
 using PMM2.WPF.Views.CustomControls;
-using PMM2.WPF.Views.CostRange;
-using PMM2.WPF.DataCollectionPages;
 
 namespace PMM2.WPF.Views.Recordings
 {

@@ -1,8 +1,5 @@
 using PMM2.WPF.Classes.Settings;
 using PMM2.WPF.Collections;
-using PMM2.WPF.Communications.PacketData;
-using PMM2.WPF.Commands;
-using PMM2.WPF.Communications;
 using PMM2.WPF.Classes.Helpers;
 using PMM2.WPF.LocalizationResources;
 using System;

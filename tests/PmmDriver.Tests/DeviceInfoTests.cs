@@ -1,0 +1,55 @@
+using Xunit;
+
+namespace PmmDriver.Tests
+{
+    /// <summary>
+    /// Parsing of discovery records, "ip - type - fields", as the detector builds them.
+    /// </summary>
+    public class DeviceInfoTests
+    {
+        [Fact]
+        public void FullPmmRecordFillsEveryField()
+        {
+            DeviceInfo device = new DeviceInfo("127.0.0.1  --  PMM - 12345 - PMM2 - 2.1.0 - 1.4");
+            Assert.True(device.IsValid);
+            Assert.False(device.IsSimulator);
+            Assert.False(device.IsInBFmode);
+            Assert.Equal("127.0.0.1", device.IPaddress);
+            Assert.Equal("12345", device.SN);
+            Assert.Equal("PMM2", device.Model);
+            Assert.Equal("2.1.0", device.FirmwareVer);
+            Assert.Equal("1.4", device.BootloaderVer);
+        }
+
+        [Fact]
+        public void SimulatorRecordTakesFirmwareFromFourthField()
+        {
+            DeviceInfo device = new DeviceInfo("127.0.0.1  --  PMM - Simulator - 2.1.0");
+            Assert.True(device.IsValid);
+            Assert.True(device.IsSimulator);
+            Assert.Equal("Simulator", device.SN);
+            Assert.Equal("2.1.0", device.FirmwareVer);
+            Assert.Equal("", device.Model);
+        }
+
+        [Fact]
+        public void BootloaderRecordCarriesOnlySerial()
+        {
+            DeviceInfo device = new DeviceInfo("127.0.0.1  --  BF - 12345");
+            Assert.True(device.IsValid);
+            Assert.True(device.IsInBFmode);
+            Assert.Equal("12345", device.SN);
+        }
+
+        [Fact]
+        public void UnknownTypeOrTooFewFieldsIsInvalid()
+        {
+            DeviceInfo unknown = new DeviceInfo("127.0.0.1  --  XYZ - 12345");
+            Assert.False(unknown.IsValid);
+            Assert.Equal("XYZ", unknown.DeviceType);
+            Assert.Equal("127.0.0.1", unknown.IPaddress);
+
+            Assert.False(new DeviceInfo("127.0.0.1").IsValid);
+        }
+    }
+}
