@@ -13,6 +13,21 @@ namespace PMM2.WPF.Views.CustomControls
     /// </summary>
     class NumberPadTextBox : TextBox
     {
+        #region Number pad options
+        /// <summary>
+        /// Set from XAML (TimePicker). The header titles the pad. Above zero, ButtonNumberOfChars
+        /// discards a longer result. With ButtonMaxIntValue above ButtonMinIntValue, a result that
+        /// is not a whole number in that range is discarded. Bottom opens the pad under the box,
+        /// and LargeButtonPad shows it at one and a half times its size.
+        /// </summary>
+        public int ButtonNumberOfChars { get; set; }
+        public int ButtonMaxIntValue { get; set; }
+        public int ButtonMinIntValue { get; set; }
+        public string TextBoxHeaderText { get; set; }
+        public bool LargeButtonPad { get; set; }
+        public System.Windows.Controls.Primitives.PlacementMode PositionOfPopup { get; set; }
+        #endregion
+
         protected override void OnGotFocus(RoutedEventArgs e)
         {
             base.OnGotFocus(e);
@@ -47,10 +62,25 @@ namespace PMM2.WPF.Views.CustomControls
         private void ReturnValue(RoutedEventArgs e)
         {
             Popups.NumberPad mTempWindow = new Popups.NumberPad();
+            if (TextBoxHeaderText != null)
+                mTempWindow.Title = TextBoxHeaderText;
+            if (LargeButtonPad && mTempWindow.Content is FrameworkElement padContent)
+                padContent.LayoutTransform = new System.Windows.Media.ScaleTransform(1.5, 1.5);
+            if (PositionOfPopup == System.Windows.Controls.Primitives.PlacementMode.Bottom)
+            {
+                Point below = PointToScreen(new Point(0, ActualHeight));
+                mTempWindow.WindowStartupLocation = WindowStartupLocation.Manual;
+                mTempWindow.Left = below.X;
+                mTempWindow.Top = below.Y;
+            }
             // This blocks until the pad closes.
             mTempWindow.ShowDialog();
+            string result = mTempWindow.ResultValue;
+            bool tooLong = ButtonNumberOfChars > 0 && result.Length > ButtonNumberOfChars;
+            bool outOfRange = ButtonMaxIntValue > ButtonMinIntValue
+                && !(int.TryParse(result, out int value) && value >= ButtonMinIntValue && value <= ButtonMaxIntValue);
             // A result containing "discard" leaves the text as it was.
-            if (!mTempWindow.ResultValue.Contains("discard"))
+            if (!result.Contains("discard") && !tooLong && !outOfRange)
             {
                 (e.Source as TextBox).Text = mTempWindow.ResultValue;
             }
