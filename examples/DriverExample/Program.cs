@@ -96,6 +96,7 @@ namespace DriverExample
                 Dictionary<double, double> results = iorv == IORV.V ? harmonics.m_V_FFT_Results[0] : harmonics.m_I_FFT_Results[0];
                 Console.WriteLine("  " + (iorv == IORV.V ? "V" : "I") + "1: " + string.Join("  ", results.Keys.OrderBy(k => k).Skip(1).Take(7).Select(k => "H" + (int)Math.Round(k / frequency) + " " + results[k].ToString("F2", CultureInfo.InvariantCulture))));
             }
+            if (args.Length > 0) return Firmware.Update(device, args[0]);
             return 0;
         }
     }

@@ -22,7 +22,7 @@ namespace PMM2.WPF.Tests
         [Fact]
         public void UnknownDescriptionGivesTheDefaultValue()
         {
-            Assert.Equal(MeterConfigSettings.PhaseLabel.ABC, "OneTwoThree".GetValueFromDescription<MeterConfigSettings.PhaseLabel>());
+            Assert.Equal(MeterConfigSettings.PhaseLabel.ABC, "QRS".GetValueFromDescription<MeterConfigSettings.PhaseLabel>());
         }
     }
 }

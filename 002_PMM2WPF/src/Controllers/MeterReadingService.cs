@@ -124,7 +124,7 @@ namespace PMM2.WPF.Controllers
         public MeterReadingService(App app)
         {
             _App = app;
-            m_ScheduleTimer = new System.Threading.Timer(state => StartDueScheduledRecording(), null, 1000, 1000);
+            m_ScheduleTimer = new System.Threading.Timer(state => CheckRecordingTimes(), null, 1000, 1000);
         }
         #endregion
 
@@ -261,26 +261,23 @@ namespace PMM2.WPF.Controllers
         {
             try
             {
+                Pmm pmm = (Pmm)sender;
                 DateTime now = DateTime.Now;
-                if (m_bIsRecording && now >= m_RecordingEnd)
-                {
-                    StopRecording();
-                }
-                bool recordRow = m_bIsRecording && now >= m_NextRecordingTime;
+                bool recordRow = m_bIsRecording && now >= m_NextRecordingTime && now < m_RecordingEnd;
                 TaskCompletionSource<MeterData> snapshotRequest = m_SnapshotRequest;
                 bool calculateHarmonics = _App.CommonCollections.SelectedView == CommonCollections.PMM2ViewType.Harmonics
                     || (recordRow && MeterDataCsv.WantsHarmonics(m_RecordingHarmonics))
                     || (snapshotRequest != null && m_bSnapshotHarmonics);
 
                 MeterData meterData = new MeterData();
-                meterData.UpdateFromPmmData(m_Pmm, _App.CommonCollections.ConfigSettings.BaseFrequency, m_Pmm.m_WaveformSamples, m_Pmm.m_WaveformDecimation, calculateHarmonics);
+                meterData.UpdateFromPmmData(pmm, _App.CommonCollections.ConfigSettings.BaseFrequency, pmm.m_WaveformSamples, pmm.m_WaveformDecimation, calculateHarmonics);
 
                 if (recordRow)
                 {
                     m_NextRecordingTime = now + m_RecordingPeriod;
                     AppendRow(ConstantsCollection.RecordingsFileFolder, m_RecordingFileName, ++m_RecordingRowNumber, now, meterData, m_RecordingHarmonics);
                     // Each row's min and max cover the time since the previous row.
-                    m_Pmm.ResetMinMax();
+                    pmm.ResetMinMax();
                 }
                 snapshotRequest?.TrySetResult(meterData);
 
@@ -614,10 +611,15 @@ namespace PMM2.WPF.Controllers
         }
 
         /// <summary>
-        /// Every second: the first entry whose start time has come starts once no recording runs.
+        /// Every second: a recording whose time is up stops, then the first scheduled entry whose
+        /// start time has come starts once no recording runs.
         /// </summary>
-        private void StartDueScheduledRecording()
+        private void CheckRecordingTimes()
         {
+            if (m_bIsRecording && DateTime.Now >= m_RecordingEnd)
+            {
+                StopRecording();
+            }
             ScheduledEvents dueEvent;
             lock (m_ScheduledEvents)
             {

@@ -28,7 +28,7 @@ namespace PMM2.WPF.Logging
         /// This is captured when the type is first used. If no App exists yet it stays null, and
         /// CanLog then always returns false.
         /// </summary>
-        private static App _App = (App)App.Current;
+        private static object _App = App.Current;
         private static readonly object LockLogRequest = new object();
         #endregion Fields
 
@@ -142,15 +142,15 @@ namespace PMM2.WPF.Logging
             {
                 try // When running as EXE in desktop debugging and you cancel the logging window after startup there is a null error
                 {
-                    retVal = Logger.LoggingSetToUSB || _App.Nlogger.IsEnabled;
+                    retVal = Logger.LoggingSetToUSB || ((App)_App).Nlogger.IsEnabled;
                     if (retVal)
                     {
                         if (!LoggingEnabled)
                         {
                             // The banner bypasses LogInfo. LogInfo would call CanLog again before
                             // LoggingEnabled is set and recurse.
-                            _PmmLogger.Info($"**** Logging Enabled: OS Version={Environment.OSVersion} / RunningAsEmbedded={_App.ThisIsDallenoHardware} *********************************");
-                            _PmmDriverLogger.Info($"************** Logging Enabled: OS Version={Environment.OSVersion} / RunningAsEmbedded={_App.ThisIsDallenoHardware} *********************************");
+                            _PmmLogger.Info($"**** Logging Enabled: OS Version={Environment.OSVersion} / RunningAsEmbedded={((App)_App).ThisIsDallenoHardware} *********************************");
+                            _PmmDriverLogger.Info($"************** Logging Enabled: OS Version={Environment.OSVersion} / RunningAsEmbedded={((App)_App).ThisIsDallenoHardware} *********************************");
                         }
                     }
                     // Storing the result means that turning logging off and on again writes the

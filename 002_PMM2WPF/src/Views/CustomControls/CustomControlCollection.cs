@@ -68,7 +68,8 @@ namespace PMM2.WPF.Views.CustomControls
                 padContent.LayoutTransform = new System.Windows.Media.ScaleTransform(1.5, 1.5);
             if (PositionOfPopup == System.Windows.Controls.Primitives.PlacementMode.Bottom)
             {
-                Point below = PointToScreen(new Point(0, ActualHeight));
+                // Window coordinates are device independent, screen points are in pixels.
+                Point below = PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice.Transform(PointToScreen(new Point(0, ActualHeight)));
                 mTempWindow.WindowStartupLocation = WindowStartupLocation.Manual;
                 mTempWindow.Left = below.X;
                 mTempWindow.Top = below.Y;
