@@ -31,14 +31,14 @@ namespace PelneRix
     {
         public static string m_FormDirectory = "";
         public static string m_DataDirectory = "";
-        public const string FormExtension = ".frm";
-        public const string SaveButtonName = "SaveAsButton";
+        protected const string FormExtension = ".frm";
+        protected const string SaveButtonName = "SaveAsButton";
 
         protected List<ScriptObject> m_ScriptObjects = new List<ScriptObject>();
         protected TagValueConverter m_TagValueConverter = new TagValueConverter();
         protected DispatcherTimer m_LiveReadTimer;
         protected string m_Script = "";
-        public string m_FormName = "";
+        protected string m_FormName = "";
         public List<SubformLoadedObj> SubformsLoaded = new List<SubformLoadedObj>();
 
         #region Start
@@ -79,7 +79,7 @@ namespace PelneRix
         /// Replaces the form on screen, with a new script engine. Load errors are collected in
         /// mg.ValueModel and shown by the next UpdateLiveRead.
         /// </summary>
-        public void LoadForm(string formName)
+        protected void LoadForm(string formName)
         {
             mg.ValueModel.ClearData();
             mg.ValueModel.BadForms.Clear();

@@ -7,6 +7,7 @@ using PMM2.WPF.Collections;
 using PMM2.WPF.Logging;
 using PMM2.WPF.PlatformSpecific;
 using PMM2.WPF.Views.LangueSettings;
+using PMM2.WPF.Views.Meter;
 using PMM2.WPF.Views.Popups;
 
 namespace PMM2.WPF
@@ -57,6 +58,8 @@ namespace PMM2.WPF
             base.MainWindow = MainWindow;
             CommonCollections.LoadConfigProfilesFromSettings();
             MainWindow.Show();
+            // Reconnects to the last instrument on the hardware; elsewhere it opens the connection screen.
+            new ConnectionScreenPopup(MainWindow).Autoconnect();
         }
         #endregion Startup
 

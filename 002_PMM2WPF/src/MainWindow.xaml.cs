@@ -60,11 +60,12 @@ namespace PMM2.WPF
         }
 
         /// <summary>
-        /// Dims the meter page's connection button while the simulator is connected.
+        /// Dims the meter page's connection button while the simulator is connected. The
+        /// connection screen's auto-connect calls this from the device search's threads.
         /// </summary>
         public void SetSimOnButton(bool isSimulator)
         {
-            MeterPageView.SimVisibleInButton(isSimulator);
+            Dispatcher.Invoke(() => MeterPageView.SimVisibleInButton(isSimulator));
         }
 
         public void UpdateMeterPageControls()

@@ -29,8 +29,8 @@ namespace PmmDriver
         public DeviceInfo deviceInfo;
 
         /// <summary>
-        /// Starts at 8000. SetupRtsConnection switches it to m_IPportAlt when the connect or the
-        /// probe fails, and it stays switched for the rest of this instance.
+        /// Starts at 8000. SetupRtsConnection switches it to m_IPportAlt when the probe fails, and
+        /// it stays switched for the rest of this instance.
         /// </summary>
         private int m_IPport = 8000;
         private const int m_IPportAlt = 8002;
@@ -208,11 +208,12 @@ namespace PmmDriver
             catch (Exception ex)
             {
                 PmmDriverLogger.LogError("BlackfinDownloaderLite:SetupRtsConnection(): Error occurred while setting up RTS connection.", ex);
+                return;
             }
 
-            // A unit that refuses the RTS port, or accepts it and then drops it so that the "QT;"
-            // probe send throws, is tried once more on the alternate port.
-            if (!rtsSocket.Connected || IfSocketForciblyClosed())
+            // A connect can succeed on a port the unit then drops. Only if the "QT;" probe send
+            // throws is the connection retried once on the alternate port.
+            if (IfSocketForciblyClosed())
             {
                 m_IPport = m_IPportAlt;
                 rtsSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);

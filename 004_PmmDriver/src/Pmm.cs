@@ -28,7 +28,7 @@ namespace PmmDriver
         /// <summary>
         /// Milliseconds QueryPmm waits for the first byte of a reply.
         /// </summary>
-        public int m_ReplyTimeoutMs = 2000;
+        int m_ReplyTimeoutMs = 2000;
 
         public Vector[] m_VVectors = new Vector[4];
         public Vector[] m_IVectors = new Vector[4];

@@ -38,11 +38,6 @@ namespace PmmDriver
         #endregion
 
         #region Properties
-        public bool IsBusy
-        {
-            get { return _UdpDeviceBroadcastListener.IsBusy; }
-        }
-
         public bool IsSearchForBF;
         public bool IsDetectDevicesRunning;
         public int MaxSearchTime;
@@ -169,13 +164,15 @@ namespace PmmDriver
                             string strDeviceIp = _ReceiveEndPoint.Address.ToString();
                             DeviceInfo pmmDevice = new DeviceInfo(strDeviceIp + "  --  " + str);
                             // With a serial number set, only the device whose serial equals it
-                            // is reported, and the reply loop stops at that match.
+                            // is reported, once: the search ends at that match (FirmwareLoader
+                            // connects to the unit at each report).
                             if (!string.IsNullOrEmpty(DeviceSerialNum))
                             {
                                 if (DeviceSerialNum.Equals(pmmDevice.m_SN))
                                 {
                                     TriggerNewPmmDevice(pmmDevice);
                                     _DetectedDevices.Add(pmmDevice);
+                                    StopListener();
                                     break;
                                 }
                             }

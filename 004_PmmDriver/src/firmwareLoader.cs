@@ -220,9 +220,6 @@ namespace PmmDriver
             _PmmDeviceInfo = pmmDevice;
             if (IsBFMode)
             {
-                // The bootloader answers every resend of the 30 s search, and each answer would
-                // connect again and cut off the running download, so the search ends here.
-                _DeviceDetecter.StopListener();
                 // Wait 2 s before connecting to the newly announced device.
                 Thread.Sleep(2000);
                 ConnectToBFDevice(pmmDevice);

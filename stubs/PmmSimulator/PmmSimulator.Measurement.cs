@@ -19,7 +19,7 @@ namespace Simulator
         /// <summary>
         /// value(t) = Dc + √2·Amp·(cos(a) + Σ pct/100·cos(order·a)), a = 2π·Freq·t − Phase.
         /// </summary>
-        public class Signal
+        class Signal
         {
             public double m_Amp;
             public double m_Phase;
@@ -46,21 +46,21 @@ namespace Simulator
         /// <summary>
         /// V1-V4 then I1-I4, the order of Config.GetChanCfg.
         /// </summary>
-        public Signal[] m_Signals = new Signal[8];
-        public bool[] m_BiLevels = new bool[2];
+        Signal[] m_Signals = new Signal[8];
+        bool[] m_BiLevels = new bool[2];
 
-        public int m_SampleCount = 250;
-        public int m_Decimation = 4;
-        public bool m_bTriggered;
-        public int m_RefChanNdx;
-        public int[] m_Ranges = new int[8];
-        public bool[] m_TimerEnabled = new bool[10];
+        int m_SampleCount = 250;
+        int m_Decimation = 4;
+        bool m_bTriggered;
+        int m_RefChanNdx;
+        int[] m_Ranges = new int[8];
+        bool[] m_TimerEnabled = new bool[10];
 
-        public bool m_bAcOn = true;
-        public int m_PowRem = 87;
-        public int m_CbTemp = 35;
-        public int m_BatTemp = 28;
-        public int m_BatVol = 8100;
+        bool m_bAcOn = true;
+        int m_PowRem = 87;
+        int m_CbTemp = 35;
+        int m_BatTemp = 28;
+        int m_BatVol = 8100;
 
         /// <summary>
         /// Signal time; the timers count from m_TimerStart.

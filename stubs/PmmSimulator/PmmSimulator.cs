@@ -1,8 +1,9 @@
 // Stand-in for the instrument: it is not the device's firmware, only enough of the device for the
 // driver to run against it on this machine. On 127.0.0.1 it answers the UDP discovery datagram
 // "DALLENO" with a simulator record, and on TCP it takes ';'-terminated text commands: "qc;",
-// "QT;" and "BUZZER,T,<s>,<a>,<b>;". Other commands are added by registering handlers in
-// m_Commands from further partial files of this class (see the constructor).
+// "QT;" and "BUZZER,T,<s>,<a>,<b>;", on its command port and its RTS port alike (the firmware
+// loader sends "QT;" and "SWI;" to the RTS port). Other commands are added by registering handlers
+// in m_Commands from further partial files of this class (see the constructor).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -15,15 +16,15 @@ namespace Simulator
     public partial class PmmSimulator
     {
         #region Variables
-        public string m_SerialNumber = "SIM0001";
-        public string m_FirmwareVer = "2.1.0";
-        public string m_BootloaderVer = "1.4";
-        public string m_CpldVer = "3";
-        public string m_Model = "PMM2";
-        public string m_DspVer = "B";
-        public string m_VpmmVer = "C";
-        public string m_IpmmVer = "C";
-        public string m_CalDate = "2026/01/15";
+        string m_SerialNumber = "SIM0001";
+        string m_FirmwareVer = "2.1.0";
+        string m_BootloaderVer = "1.4";
+        string m_CpldVer = "3";
+        string m_Model = "PMM2";
+        string m_DspVer = "B";
+        string m_VpmmVer = "C";
+        string m_IpmmVer = "C";
+        string m_CalDate = "2026/01/15";
 
         /// <summary>
         /// The answer to "DALLENO"; the detector puts the sender's IP in front of it.
@@ -36,23 +37,24 @@ namespace Simulator
         /// the reply text, or null for none. The socket lets a handler read raw data that follows
         /// its command.
         /// </summary>
-        public Dictionary<string, Func<Socket, string[], string>> m_Commands = new Dictionary<string, Func<Socket, string[], string>>();
+        Dictionary<string, Func<Socket, string[], string>> m_Commands = new Dictionary<string, Func<Socket, string[], string>>();
 
         /// <summary>
         /// Characters that end a command.
         /// </summary>
-        public char[] m_Terminators = { ';' };
+        char[] m_Terminators = { ';' };
 
         /// <summary>
-        /// The last buzzer request: delay in seconds and its two further arguments.
+        /// The delay in seconds of the last buzzer request.
         /// </summary>
-        public int m_BuzzerDelaySecs;
-        public string[] m_BuzzerArgs = new string[0];
+        int m_BuzzerDelaySecs;
 
         int m_UdpPort;
         int m_TcpPort;
+        int m_RtsPort;
         UdpClient m_Udp;
         TcpListener m_Tcp;
+        TcpListener m_Rts;
         List<Socket> m_Clients = new List<Socket>();
         #endregion
 
@@ -66,12 +68,14 @@ namespace Simulator
 
         #region Constructor
         /// <summary>
-        /// Port 0 picks a free port; UdpPort and TcpPort give the ports in use after Start.
+        /// Port 0 picks a free port; UdpPort and TcpPort give the ports in use after Start. The
+        /// driver's firmware loader needs the RTS port at 8000.
         /// </summary>
-        public PmmSimulator(int udpPort = 8001, int tcpPort = 8002)
+        public PmmSimulator(int udpPort = 8001, int tcpPort = 8002, int rtsPort = 0)
         {
             m_UdpPort = udpPort;
             m_TcpPort = tcpPort;
+            m_RtsPort = rtsPort;
             m_DiscoveryReply = "PMM - Simulator - " + m_FirmwareVer;
             m_Commands["qc"] = QueryQc;
             m_Commands["QT"] = (client, words) => null;
@@ -99,14 +103,18 @@ namespace Simulator
             m_Tcp = new TcpListener(IPAddress.Loopback, m_TcpPort);
             m_Tcp.Start();
             m_TcpPort = ((IPEndPoint)m_Tcp.LocalEndpoint).Port;
+            m_Rts = new TcpListener(IPAddress.Loopback, m_RtsPort);
+            m_Rts.Start();
             new Thread(AnswerDiscovery) { IsBackground = true }.Start();
-            new Thread(AcceptClients) { IsBackground = true }.Start();
+            new Thread(() => AcceptClients(m_Tcp)) { IsBackground = true }.Start();
+            new Thread(() => AcceptClients(m_Rts)) { IsBackground = true }.Start();
         }
 
         public void Stop()
         {
             m_Udp.Close();
             m_Tcp.Stop();
+            m_Rts.Stop();
             lock (m_Clients)
             {
                 foreach (Socket client in m_Clients)
@@ -152,7 +160,6 @@ namespace Simulator
         {
             if (words.Length >= 3 && int.TryParse(words[2], out m_BuzzerDelaySecs))
             {
-                m_BuzzerArgs = words;
                 Console.WriteLine("Buzzer in " + m_BuzzerDelaySecs + " s");
             }
             return null;
@@ -179,13 +186,13 @@ namespace Simulator
             catch (SocketException) { }
         }
 
-        void AcceptClients()
+        void AcceptClients(TcpListener listener)
         {
             try
             {
                 while (true)
                 {
-                    Socket client = m_Tcp.AcceptSocket();
+                    Socket client = listener.AcceptSocket();
                     lock (m_Clients)
                     {
                         m_Clients.Add(client);

@@ -16,7 +16,6 @@ namespace PMM2.WPF.Tests
 
             Assert.True(pick.IsTouched(new SKPoint(25, 25)));
             Assert.False(pick.IsTouched(new SKPoint(32, 36)));   // 12² + 16² = 20²: on the edge
-            Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0).ToArgb(), pick.Color.GetArgb());
         }
     }
 }

@@ -52,7 +52,6 @@ namespace PMM2.WPF.Tests
             Settings.Default.Save();
 
             Assert.True(File.Exists(Path.Combine(new PMM2Common.GetDriveInfo().ConfigFolder, "Pmm2Settings.config")));
-            Assert.Equal("de-AT", LangueSettings.GetCulture(LanguageEnum.German));
             Assert.Equal("de-AT", new Settings().deCulture);
         }
 

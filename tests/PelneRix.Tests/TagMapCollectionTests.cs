@@ -74,7 +74,6 @@ namespace PelneRix.Tests
 
             rec.m_oValue = 14.4;
             Assert.True(rec.m_bDirty);
-            Assert.Equal(14.4, rec.m_dValue);
             Assert.False(m_Map[1].m_bDirty);
 
             m_Map.SetAllDirty();

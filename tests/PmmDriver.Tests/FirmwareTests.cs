@@ -10,8 +10,8 @@ namespace PmmDriver.Tests
 {
     /// <summary>
     /// Firmware update through FirmwareLoader against the instrument stand-in on 127.0.0.1.
-    /// BlackfinDownloaderLite's command port 8002 is fixed, so these tests take it (one class, run
-    /// in turn); discovery runs on free ports through the g settings.
+    /// BlackfinDownloaderLite's RTS port 8000 and command port 8002 are fixed, so these tests take
+    /// them (one class, run in turn); discovery runs on free ports through the g settings.
     /// </summary>
     public class FirmwareTests
     {
@@ -52,7 +52,7 @@ namespace PmmDriver.Tests
         [Fact]
         public void UpdateSendsImageToBootloaderAndEndsAtFullProgress()
         {
-            PmmSimulator simulator = new PmmSimulator(0, 8002);
+            PmmSimulator simulator = new PmmSimulator(0, 8002, 8000);
             simulator.Start();
             try
             {
@@ -76,7 +76,7 @@ namespace PmmDriver.Tests
         [Fact]
         public void EraseErrorInterruptsUpdateAndReopensBootloaderSearch()
         {
-            PmmSimulator simulator = new PmmSimulator(0, 8002);
+            PmmSimulator simulator = new PmmSimulator(0, 8002, 8000);
             simulator.m_FlashSize = 1024;
             simulator.Start();
             try

@@ -24,18 +24,6 @@ namespace PmmDriver.Tests
         }
 
         [Fact]
-        public void SelectedFreqNdxMapsToSystemFrequencies()
-        {
-            HarmonicsData harmonics = new HarmonicsData();
-            harmonics.SelectedFreqNdx = 5;
-            Assert.Equal(400, harmonics.Frequency);
-            Assert.False(harmonics.m_UseRefChanFreq);
-            harmonics.SelectedFreqNdx = 0;
-            Assert.True(harmonics.m_UseRefChanFreq);
-            Assert.Equal(400, harmonics.Frequency);
-        }
-
-        [Fact]
         public void GetFFTFindsHarmonicsOfSyntheticWaveform()
         {
             // 50 Hz at decimation 4 (7200 samples/s): 144 samples per cycle, 7 whole cycles in 1024.

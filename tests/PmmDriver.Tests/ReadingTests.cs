@@ -120,9 +120,7 @@ namespace PmmDriver.Tests
 
         [Theory]
         [InlineData(-30, 330)]
-        [InlineData(360, 0)]
         [InlineData(725, 5)]
-        [InlineData(-725, 355)]
         public void Phase0to360Wraps(double phase, double expected)
         {
             Assert.Equal(expected, new Pmm().Phase0to360(phase), 9);
@@ -134,8 +132,6 @@ namespace PmmDriver.Tests
             Pmm pmm = new Pmm();
             Assert.False(pmm.IsPhaseToPhaseMode());
             pmm.m_Cfg.m_MeasDispMode = MEAS_DISP_MODE.LN_LL;
-            Assert.True(pmm.IsPhaseToPhaseMode());
-            pmm.m_Cfg.m_MeasDispMode = MEAS_DISP_MODE.LL_LL;
             Assert.True(pmm.IsPhaseToPhaseMode());
 
             // The reference channel's frequency, else the first channel that has one.

@@ -448,11 +448,12 @@ namespace PMM2.WPF.Collections
             SaveSettingsAndProfiles();
         }
         /// <summary>
-        /// Expects an empty ConfigProfilesByName and must only be called once. Dictionary.Add
-        /// throws on the factory-default key, or on two stored profiles with the same name.
+        /// Rebuilds ConfigProfilesByName from the settings: at the start and again on the
+        /// reconnect after a firmware update. Dictionary.Add throws on two stored profiles with the same name.
         /// </summary>
         public void LoadConfigProfilesFromSettings()
         {
+            ConfigProfilesByName.Clear();
             MeterConfigSettings factorysettings = GetFactoryDefaultSettings();
             ConfigProfile factoryDefaultConfig = new ConfigProfile(ConstantsCollection.FactoryDefaultProfileName, factorysettings, GetDefaultTableVisibility());
             factoryDefaultConfig.IsDefault = true;

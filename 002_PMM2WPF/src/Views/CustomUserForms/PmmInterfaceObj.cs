@@ -193,7 +193,7 @@ namespace PMM2.WPF.Views.CustomUserForms
         public double Harmonic(int HarmNdx)
         {
             if (Ndx < 0 || Ndx >= 30) { return 0; }
-            return PmmDriver.g.m_Pmm.m_HarmonicsData.m_V_FFT_Results[Ndx][HarmNdx];
+            return PmmDriver.g.m_Pmm.m_HarmonicsData.m_V_FFT_Results[Ndx].OrderBy(fftPair => fftPair.Key).ElementAt(HarmNdx).Value;
         }
 
         public VbVector(bool IsVoltage, int ndx)

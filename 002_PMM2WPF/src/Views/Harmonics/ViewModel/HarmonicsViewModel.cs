@@ -13,10 +13,6 @@ namespace PMM2.WPF.Views.Harmonics.ViewModel
     public class HarmonicsViewModel : NotifyPropertyChangedBase
     {
         protected double _BaseFrequency;
-        protected string _PhaseALabel;
-        protected string _PhaseBLabel;
-        protected string _PhaseCLabel;
-        protected string _PhaseDLabel;
 
         #region Properties
         public HarmonicChartEnableRow VoltageEnableRow { get; }
@@ -48,29 +44,13 @@ namespace PMM2.WPF.Views.Harmonics.ViewModel
             get { return ((_BaseFrequency % 1 == 0) ? _BaseFrequency.ToString() : _BaseFrequency.ToString("F2")) + " Hz"; }
         }
 
-        public string PhaseALabel
-        {
-            get { return _PhaseALabel; }
-            set { _PhaseALabel = value; NotifyPropertyChanged(nameof(PhaseALabel)); }
-        }
-
-        public string PhaseBLabel
-        {
-            get { return _PhaseBLabel; }
-            set { _PhaseBLabel = value; NotifyPropertyChanged(nameof(PhaseBLabel)); }
-        }
-
-        public string PhaseCLabel
-        {
-            get { return _PhaseCLabel; }
-            set { _PhaseCLabel = value; NotifyPropertyChanged(nameof(PhaseCLabel)); }
-        }
-
-        public string PhaseDLabel
-        {
-            get { return _PhaseDLabel; }
-            set { _PhaseDLabel = value; NotifyPropertyChanged(nameof(PhaseDLabel)); }
-        }
+        /// <summary>
+        /// HarmonicsTableView sets these; nothing shows them.
+        /// </summary>
+        public string PhaseALabel { get; set; }
+        public string PhaseBLabel { get; set; }
+        public string PhaseCLabel { get; set; }
+        public string PhaseDLabel { get; set; }
         #endregion
 
         #region Constructors
