@@ -85,7 +85,7 @@ namespace PelneRix
     };
 
     /// <summary>
-    /// Exposes Table reads to form scripts by row index and tag.
+    /// Exposes Table reads and writes to form scripts by row index and tag.
     /// </summary>
     [ComVisible(true)]
     public class VbTable
@@ -109,12 +109,20 @@ namespace PelneRix
 
         public void Set(int Ndx, string tag, double value)
         {
-
+            Set(Ndx, tag, value.ToString());
         }
 
+        /// <summary>
+        /// The row's field, and its control, get the value; as in Get, a bad index or a missing
+        /// tag does nothing.
+        /// </summary>
         public void Set(int Ndx, string tag, string value)
         {
-
+            try
+            {
+                TagValueConverter.GetTagValue(tag, _table.TableRows[Ndx].TagValues).Value = value;
+            }
+            catch { }
         }
     }
 

@@ -173,7 +173,7 @@ namespace PelneRix
                     }
                     else
                     {
-                        m_TagValueConverter.Convert(control, typeof(string), null, CultureInfo.CurrentCulture);
+                        ShowTagValue(control);
                         if (TagValueConverter.ParseTag(tag) == mg.FormToLoadKey)
                             AttachFormToLoad(control);
                     }
@@ -185,7 +185,21 @@ namespace PelneRix
         }
 
         /// <summary>
-        /// The field's picker list "Form" becomes the possible forms; a new value loads that form.
+        /// Runs a tagged control through the converter and shows what it returns: a text box's
+        /// text, a check box's state ("1" checked).
+        /// </summary>
+        protected void ShowTagValue(Control control)
+        {
+            string value = (string)m_TagValueConverter.Convert(control, typeof(string), null, CultureInfo.CurrentCulture);
+            if (control is TextBox box)
+                box.Text = value;
+            else if (control is CheckBox check)
+                check.IsChecked = value == "1";
+        }
+
+        /// <summary>
+        /// The field's picker list "Form" becomes the possible forms; a new value that names a form
+        /// file loads that form.
         /// </summary>
         protected void AttachFormToLoad(Control control)
         {
@@ -206,7 +220,7 @@ namespace PelneRix
                 box.TextChanged += (s, e) =>
                 {
                     string formName = box.Text.Trim();
-                    if (formName != "" && formName != m_FormName)
+                    if (formName != "" && formName != m_FormName && File.Exists(Path.Combine(m_FormDirectory, formName + FormExtension)))
                         Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => LoadForm(formName)));
                 };
             }
@@ -258,7 +272,7 @@ namespace PelneRix
             {
                 DependencyObject child = VisualTreeHelper.GetChild(parent, i);
                 if (child is Control control && control.Tag != null && control.Tag.ToString() != "")
-                    m_TagValueConverter.Convert(control, typeof(string), null, CultureInfo.CurrentCulture);
+                    ShowTagValue(control);
                 AttachCells(child);
             }
         }

@@ -238,6 +238,7 @@ namespace PelneRix
 		{
 			string[] tags = control.Tag.ToString().Split(';');
 			Tag = tags[0];
+			PdbBox = control;
 			string headerValue = "";
 			foreach (string temp in tags)
 			{
@@ -299,20 +300,20 @@ namespace PelneRix
 
 						if (Command == "DEFAULT")
 						{
-							// Value is set here while PdbBox is still unset, so the setter does
-							// not touch the control yet; other text is kept as typed, and only a
-							// CheckBox maps "true"/"false" to "1"/"0".
+							// The setter shows the default in the control; text is kept as typed,
+							// and only a CheckBox maps "true"/"false" to "1"/"0", so Clear restores
+							// the same state.
 							DefaultValue = str.Substring(7);
-							Value = DefaultValue;
 							if (control is CheckBox)
 							{
 								DefaultValue = DefaultValue.ToLower().Trim();
 								if (DefaultValue == "true")
-									Value = "1";
+									DefaultValue = "1";
 								if (DefaultValue == "false")
-									Value = "0";
+									DefaultValue = "0";
 
 							}
+							Value = DefaultValue;
 						}
 
                         if ( Command == "GROUP")
@@ -342,7 +343,6 @@ namespace PelneRix
 				}
 
 			}
-			PdbBox = control;
 			// Table cells are not registered with vbScript; only standalone fields are.
 			IsTable = TagValueConverter.IsTable(control);
 			if (IsTable == true)

@@ -1,5 +1,5 @@
 // Stand-in for the Syncfusion WPF suite (written from the callers in 001): the text editor control.
-// It holds the text of a file as lines and a selection, and draws nothing of its own.
+// It shows the text of a file in an editable WPF TextBox and gives it as lines and a selection.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,15 +12,26 @@ namespace Syncfusion.Windows.Edit
     /// An editor holding one document. Lines and columns count from 0; a selection past the end
     /// of the text stops at the end.
     /// </summary>
-    public class EditControl : Control
+    public class EditControl : ContentControl
     {
         #region Fields
 
         private string m_DocumentSource;
         private int m_SelectionStart;
         private int m_SelectionLength;
+        private readonly TextBox m_TextBox = new TextBox() { AcceptsReturn = true, AcceptsTab = true,
+            HorizontalScrollBarVisibility = ScrollBarVisibility.Auto, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
 
         #endregion
+
+        /// <summary>
+        /// The box shows the text, and an edit in it becomes the new text.
+        /// </summary>
+        public EditControl()
+        {
+            m_TextBox.TextChanged += (s, e) => SetValue(TextProperty, m_TextBox.Text);
+            Content = m_TextBox;
+        }
 
         #region Text
 
@@ -37,7 +48,7 @@ namespace Syncfusion.Windows.Edit
         }
 
         /// <summary>
-        /// Raised each time the text changes, loading included.
+        /// Raised each time the text changes, loading and edits in the box included.
         /// </summary>
         public event PropertyChangedCallback TextChanged;
 
@@ -46,6 +57,7 @@ namespace Syncfusion.Windows.Edit
             EditControl editor = (EditControl)d;
             editor.m_SelectionStart = 0;
             editor.m_SelectionLength = 0;
+            editor.m_TextBox.Text = (string)e.NewValue;
             editor.TextChanged?.Invoke(d, e);
         }
 
