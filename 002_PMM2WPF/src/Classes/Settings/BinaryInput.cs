@@ -52,6 +52,7 @@ namespace PMM2.WPF.Classes.Settings
             set
             {
                 _InputType = value;
+                NotifyPropertyChanged(nameof(InputType));
                 switch (_InputType)
                 {
                     case BinaryInputType.Contact:
@@ -196,6 +197,7 @@ namespace PMM2.WPF.Classes.Settings
             set
             {
                 _Trigger = value;
+                NotifyPropertyChanged(nameof(Trigger));
                 // Undefined enum values show the None image.
                 switch(_Trigger)
                 {
@@ -242,6 +244,7 @@ namespace PMM2.WPF.Classes.Settings
             set 
             {
                 _IsSoundOn = value;
+                NotifyPropertyChanged(nameof(IsBuzzerOn));
                 if(_IsSoundOn)
                 {
                     SoundImageSource = ConstantsCollection.BinaryInputConfigSoundImage;

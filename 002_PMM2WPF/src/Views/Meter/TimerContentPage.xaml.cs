@@ -171,8 +171,8 @@ namespace PMM2.WPF.Views.Meter
 
             if (inHandTimer != null)
             {
-                // Only marks the timer for sending; the checkbox has no binding, so the enabled
-                // state itself is not written here.
+                // The checkbox's binding has already stored the enabled state; this marks the
+                // timer for sending.
                 _App.CommonCollections.ConfigSettings.TimerConfig.Timers[inHandTimer.TimerNum - 1].MarkAsUpdated();
             }
         }
