@@ -51,6 +51,9 @@ namespace PMM2.WPF
             Nlogger = new Logger();
             Nlogger.Initialize(Assembly.GetExecutingAssembly(), UsbManager, this);
             CommonCollections = new CommonCollections(this);
+            // The channels, timers and reference channel the pages read; made through
+            // App.CommonCollections, so only once it is set.
+            CommonCollections.ConfigSettings.InitializeConfigSettings();
 
             // The pages read CommonCollections when they are built, and selecting the saved
             // profile updates the meter page, so the profiles are loaded after MainWindow exists.

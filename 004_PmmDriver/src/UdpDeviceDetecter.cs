@@ -91,7 +91,11 @@ namespace PmmDriver
         {
             IsDetectDevicesRunning = true;
             if (_UdpDeviceBroadcastListener.IsBusy || !_CommSemaphore.WaitOne(0))
+            {
+                // The flag stays set only for this detector's running search, which clears it.
+                IsDetectDevicesRunning = _UdpDeviceBroadcastListener.IsBusy;
                 return false;
+            }
 
             _DetectedDevices.Clear();
             if (broadcastAddress == null)
@@ -109,10 +113,12 @@ namespace PmmDriver
             catch (SocketException se)
             {
                 PmmDriverLogger.LogDriverError("UdpDeviceDetecter:DetectDevices(): Socket exception occurred while setting up broadcast for devices.", se);
+                IsDetectDevicesRunning = false;
             }
             catch (Exception e)
             {
                 PmmDriverLogger.LogDriverError("UdpDeviceDetecter:DetectDevices(): Error occurred while setting up broadcast for devices.", e);
+                IsDetectDevicesRunning = false;
             }
             _CommSemaphore.Release();
             return true;

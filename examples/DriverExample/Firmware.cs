@@ -2,7 +2,6 @@
 // Program found through FirmwareLoader.StartFirmwareLoader, printing status and progress.
 using System;
 using System.IO;
-using System.Net;
 using System.Threading;
 using PmmDriver;
 
@@ -16,8 +15,6 @@ namespace DriverExample
         /// </summary>
         public static int Update(DeviceInfo device, string path)
         {
-            // The search for the unit in its bootloader goes to this machine only.
-            g.m_BroadcastAddress = IPAddress.Loopback;
             bool completed = false;
             ManualResetEvent ended = new ManualResetEvent(false);
             FirmwareLoader loader = new FirmwareLoader(new BlackfinDownloaderLite(device), device);

@@ -19,7 +19,9 @@ namespace DriverExample
             ManualResetEvent completed = new ManualResetEvent(false);
             UdpDeviceDetecter detecter = new UdpDeviceDetecter(1500, false, g.m_BroadcastTxPort, g.m_BroadcastRxPort, "");
             detecter.DeviceDetectionCompleted += (sender, devices) => { found = devices; completed.Set(); };
-            detecter.DetectDevices(IPAddress.Loopback);
+            // As the connection screen's Simulator button sets it: the stand-in answers on 127.0.0.1 only.
+            g.m_BroadcastAddress = IPAddress.Loopback;
+            detecter.SafeDetectDevices();
             completed.WaitOne();
             if (found.Count == 0)
             {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Simulator;
 using Xunit;
@@ -23,7 +24,9 @@ namespace PmmDriver.Tests
                 ManualResetEvent completed = new ManualResetEvent(false);
                 UdpDeviceDetecter detecter = new UdpDeviceDetecter(1500, false, 0, simulator.UdpPort, "");
                 detecter.DeviceDetectionCompleted += (sender, devices) => { found = devices; completed.Set(); };
-                Assert.True(detecter.DetectDevices(IPAddress.Loopback));
+                // The setting of the connection screen's Simulator button.
+                g.m_BroadcastAddress = IPAddress.Loopback;
+                Assert.True(detecter.DetectDevices());
                 Assert.True(completed.WaitOne(10000));
 
                 DeviceInfo device = Assert.Single(found);
@@ -76,6 +79,19 @@ namespace PmmDriver.Tests
             finally
             {
                 simulator.Stop();
+            }
+        }
+
+        [Fact]
+        public void SearchThatCannotBindItsPortIsNoLongerRunning()
+        {
+            // Held exclusively, as Mono's UdpClient otherwise shares its port.
+            using (UdpClient portInUse = new UdpClient { ExclusiveAddressUse = true })
+            {
+                portInUse.Client.Bind(new IPEndPoint(IPAddress.Any, 0));
+                UdpDeviceDetecter detecter = new UdpDeviceDetecter(1500, false, ((IPEndPoint)portInUse.Client.LocalEndPoint).Port, 8001, "");
+                detecter.DetectDevices(IPAddress.Loopback);
+                Assert.False(detecter.IsDetectDevicesRunning);
             }
         }
 

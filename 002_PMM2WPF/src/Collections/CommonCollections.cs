@@ -398,12 +398,14 @@ namespace PMM2.WPF.Collections
         public MeterConfigSettings GetFactoryDefaultSettings()
         {
             MeterConfigSettings defaultSettings = new MeterConfigSettings(_App);
+            defaultSettings.InitializeConfigSettings();
             // If the unit cannot supply defaults, a fresh instance is used, so nothing from the
             // failed read is carried over.
             if (!MeterController.GetConfigsDefault(defaultSettings))
             {
                 // if there was an issue getting configs from defaults, then revert back to our own
                 defaultSettings = new MeterConfigSettings(_App); // reverts to our own default configs
+                defaultSettings.InitializeConfigSettings();
             }
             return defaultSettings;
         }

@@ -573,6 +573,9 @@ namespace PMM2.WPF.Views.Meter
                 Process p1 = new Process();
                 p1.StartInfo.FileName = filePath;
                 p1.Start();
+                // The stand-in answers on 127.0.0.1 only, which a broadcast does not reach: the
+                // searches go to this machine from now on.
+                g.m_BroadcastAddress = System.Net.IPAddress.Loopback;
                 // Gives the simulator 600 ms to start before the refresh broadcasts. The refresh
                 // runs even when the folder is missing.
                 await Task.Delay(600);
