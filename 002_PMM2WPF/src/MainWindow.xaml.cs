@@ -12,14 +12,14 @@ namespace PMM2.WPF
     public partial class MainWindow : Window
     {
         #region Fields
-        private readonly Dictionary<PMM2PageView, UserControl> m_Pages;
+        private readonly Dictionary<PMM2PageView, UserControl> _Pages;
         #endregion Fields
 
         #region Ctors
         public MainWindow()
         {
             InitializeComponent();
-            m_Pages = new Dictionary<PMM2PageView, UserControl>
+            _Pages = new Dictionary<PMM2PageView, UserControl>
             {
                 { PMM2PageView.Meter, MeterPageView },
                 { PMM2PageView.SystemConfig, ConfigPageView },
@@ -53,7 +53,7 @@ namespace PMM2.WPF
                     break;
             }
 
-            foreach (KeyValuePair<PMM2PageView, UserControl> page in m_Pages)
+            foreach (KeyValuePair<PMM2PageView, UserControl> page in _Pages)
             {
                 page.Value.Visibility = page.Key == pageView ? Visibility.Visible : Visibility.Collapsed;
             }

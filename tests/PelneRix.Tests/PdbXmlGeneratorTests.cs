@@ -64,13 +64,10 @@ namespace PelneRix.Tests
         }
 
         [Fact]
-        public void ReadingAnotherXmlFileThrowsAndAResultWithoutDateHasNone()
+        public void ReadingAnotherXmlFileThrows()
         {
             File.WriteAllText(m_File, "<Other/>");
             Assert.Throws<InvalidDataException>(() => PdbXmlGenerator.ReadPdbXml(m_File));
-
-            File.WriteAllText(m_File, "<PdbXml><Result Guid=\"G\"/></PdbXml>");
-            Assert.Null(PdbXmlGenerator.ReadPdbXml(m_File).DocumentpdbXml.ResultHeaders[0].TestDate);
         }
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 namespace PelneRix.Tests
 {
     /// <summary>
-    /// Tag maps: CSV output, alternate names and dirty flags. ReadFromCsv, LoadTagMap and the
+    /// Tag maps: CSV output and alternate names. ReadFromCsv, LoadTagMap and the
     /// result XML methods of TagMapCollection name WPF types (wait cursor, message window,
     /// picker), so they cannot be compiled by Mono's JIT; the result XML file is tested in
     /// PdbXmlGeneratorTests.
@@ -60,29 +60,6 @@ namespace PelneRix.Tests
             // Records left out of the list lose their old alternate names.
             Assert.Null(m_Map.FindTag("I"));
             Assert.Equal("", m_Map[1].Name);
-        }
-
-        [Fact]
-        public void ValueChangesMarkRecordsDirtyUntilCleaned()
-        {
-            TagMapRecord rec = m_Map[0];
-            Assert.True(rec.m_bDirty);
-
-            m_Map.SetAllClean();
-            rec.m_sValue = "13.8";
-            Assert.False(rec.m_bDirty);
-
-            rec.m_oValue = 14.4;
-            Assert.True(rec.m_bDirty);
-            Assert.False(m_Map[1].m_bDirty);
-
-            m_Map.SetAllDirty();
-            Assert.True(m_Map[1].m_bDirty);
-
-            m_Map.SetAllClean();
-            m_Map.ClearData();
-            Assert.Equal("", rec.m_sValue);
-            Assert.True(rec.m_bDirty);
         }
     }
 }

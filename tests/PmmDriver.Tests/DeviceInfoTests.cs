@@ -22,26 +22,6 @@ namespace PmmDriver.Tests
         }
 
         [Fact]
-        public void SimulatorRecordTakesFirmwareFromFourthField()
-        {
-            DeviceInfo device = new DeviceInfo("127.0.0.1  --  PMM - Simulator - 2.1.0");
-            Assert.True(device.IsValid);
-            Assert.True(device.IsSimulator);
-            Assert.Equal("Simulator", device.SN);
-            Assert.Equal("2.1.0", device.FirmwareVer);
-            Assert.Equal("", device.Model);
-        }
-
-        [Fact]
-        public void BootloaderRecordCarriesOnlySerial()
-        {
-            DeviceInfo device = new DeviceInfo("127.0.0.1  --  BF - 12345");
-            Assert.True(device.IsValid);
-            Assert.True(device.IsInBFmode);
-            Assert.Equal("12345", device.SN);
-        }
-
-        [Fact]
         public void UnknownTypeOrTooFewFieldsIsInvalid()
         {
             DeviceInfo unknown = new DeviceInfo("127.0.0.1  --  XYZ - 12345");

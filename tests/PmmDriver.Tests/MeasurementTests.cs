@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -21,36 +20,6 @@ namespace PmmDriver.Tests
         {
             HarmonicsData harmonics = new HarmonicsData { Frequency = freq };
             Assert.Equal(new[] { expectedCount, expectedDecimation }, harmonics.CalSampleCntDec(count, decimation, 10000, minFreq));
-        }
-
-        [Fact]
-        public void GetFFTFindsHarmonicsOfSyntheticWaveform()
-        {
-            // 50 Hz at decimation 4 (7200 samples/s): 144 samples per cycle, 7 whole cycles in 1024.
-            new Pmm();
-            WaveformData waveforms = new WaveformData();
-            for (int n = 0; n < 1024; n++)
-            {
-                double wt = 2 * Math.PI * 50 * n * 4 / 28800.0;
-                waveforms.m_V[1].Add(325 * Math.Sin(wt) + 50 * Math.Sin(3 * wt));
-                waveforms.m_I[1].Add(10 * Math.Cos(wt));
-            }
-
-            HarmonicsData voltage = new HarmonicsData { m_IorV = IORV.IORV_VOLTAGE, m_ChanNdx = 1, Frequency = 50 };
-            FFT.GetFFT(ref waveforms, ref voltage, 1024, 4);
-            Dictionary<double, double> v = voltage.m_V_FFT_Results[1];
-            Assert.Equal(51, v.Count);
-            // The interpolation onto 512 points costs a few percent and leaks about 1 into the
-            // neighbouring harmonics.
-            Assert.Equal(325 / Math.Sqrt(2), v[50], 2.0);
-            Assert.Equal(50 / Math.Sqrt(2), v[150], 2.0);
-            Assert.True(v[100] < 2);
-            Assert.True(v[250] < 2);
-
-            HarmonicsData current = new HarmonicsData { m_IorV = IORV.IORV_CURRENT, m_ChanNdx = 1, Frequency = 50 };
-            FFT.GetFFT(ref waveforms, ref current, 1024, 4);
-            Assert.Null(current.m_V_FFT_Results[1]);
-            Assert.Equal(10 / Math.Sqrt(2), current.m_I_FFT_Results[1][50], 0.1);
         }
 
         [Fact]

@@ -46,35 +46,35 @@ namespace PMM2.WPF.Controllers
         private const int SnapshotTimeoutMs = 5000;
 
         private readonly App _App;
-        private Pmm m_Pmm;
+        private Pmm _Pmm;
 
         /// <summary>
         /// True once the settings have been sent, so m_Cfg is what the instrument holds.
         /// </summary>
-        private bool m_bConfigSent;
+        private bool _bConfigSent;
 
-        private int m_WaveformSampleCount = 250;
-        private int m_WaveformDecimation = 4;
+        private int _WaveformSampleCount = 250;
+        private int _WaveformDecimation = 4;
 
         /// <summary>
         /// Set while a MeterData waits for the UI thread; packets arriving meanwhile are not shown.
         /// </summary>
-        private volatile bool m_bMeterDataPending;
-        private bool? m_LastTriggerState;
+        private volatile bool _bMeterDataPending;
+        private bool? _LastTriggerState;
 
-        private volatile bool m_bIsRecording;
-        private string m_RecordingFileName;
-        private SelectedHarmoicsData m_RecordingHarmonics;
-        private TimeSpan m_RecordingPeriod;
-        private DateTime m_RecordingEnd;
-        private DateTime m_NextRecordingTime;
-        private int m_RecordingRowNumber;
+        private volatile bool _bIsRecording;
+        private string _RecordingFileName;
+        private SelectedHarmoicsData _RecordingHarmonics;
+        private TimeSpan _RecordingPeriod;
+        private DateTime _RecordingEnd;
+        private DateTime _NextRecordingTime;
+        private int _RecordingRowNumber;
 
-        private volatile TaskCompletionSource<MeterData> m_SnapshotRequest;
-        private volatile bool m_bSnapshotHarmonics;
+        private volatile TaskCompletionSource<MeterData> _SnapshotRequest;
+        private volatile bool _bSnapshotHarmonics;
 
-        private readonly List<ScheduledEvents> m_ScheduledEvents = new List<ScheduledEvents>();
-        private readonly System.Threading.Timer m_ScheduleTimer;
+        private readonly List<ScheduledEvents> _ScheduledEvents = new List<ScheduledEvents>();
+        private readonly System.Threading.Timer _ScheduleTimer;
         #endregion
 
         #region Events
@@ -94,8 +94,8 @@ namespace PMM2.WPF.Controllers
         #endregion
 
         #region Properties
-        public bool IsConnected => m_Pmm != null && m_Pmm.m_Sock != null && m_Pmm.m_Sock.Connected;
-        public bool IsRecording => m_bIsRecording;
+        public bool IsConnected => _Pmm != null && _Pmm.m_Sock != null && _Pmm.m_Sock.Connected;
+        public bool IsRecording => _bIsRecording;
 
         /// <summary>
         /// The waveform capture the harmonics view asks for: 1024 samples at 7.2 kHz span several
@@ -124,7 +124,7 @@ namespace PMM2.WPF.Controllers
         public MeterReadingService(App app)
         {
             _App = app;
-            m_ScheduleTimer = new System.Threading.Timer(state => CheckRecordingTimes(), null, 1000, 1000);
+            _ScheduleTimer = new System.Threading.Timer(state => CheckRecordingTimes(), null, 1000, 1000);
         }
         #endregion
 
@@ -136,37 +136,37 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public bool SetInstrument(DeviceInfo deviceInfo)
         {
-            if (m_Pmm != null)
+            if (_Pmm != null)
             {
                 StopAndFlushPacketReader();
-                m_Pmm.Close();
+                _Pmm.Close();
             }
-            m_Pmm = new Pmm();
-            m_Pmm.m_DeviceInfo = deviceInfo;
-            m_bConfigSent = false;
-            m_LastTriggerState = null;
+            _Pmm = new Pmm();
+            _Pmm.m_DeviceInfo = deviceInfo;
+            _bConfigSent = false;
+            _LastTriggerState = null;
             if (deviceInfo.m_IsInBFmode)
             {
                 return false;
             }
-            if (!m_Pmm.Open(PmmPort))
+            if (!_Pmm.Open(PmmPort))
             {
                 LogHelper.LogError("MeterReadingService: could not connect to " + deviceInfo.m_IPaddress + ".");
                 return false;
             }
-            deviceInfo.GetQCInfo(m_Pmm);
+            deviceInfo.GetQCInfo(_Pmm);
             LogHelper.LogInfo("MeterReadingService: connected to " + deviceInfo.m_SN + " at " + deviceInfo.m_IPaddress + ".");
             return true;
         }
 
         public bool IsPmmSet()
         {
-            return m_Pmm != null;
+            return _Pmm != null;
         }
 
         public DeviceInfo GetActivePmmDeviceInfo()
         {
-            return m_Pmm?.m_DeviceInfo;
+            return _Pmm?.m_DeviceInfo;
         }
 
         public BlackfinDownloaderLite GetBlackfinDownloaderLiteForCurrentPmm()
@@ -179,7 +179,7 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public object GetInterfaceObj()
         {
-            return new PmmInterfaceObj(m_Pmm);
+            return new PmmInterfaceObj(_Pmm);
         }
 
         private string DeviceField(Func<DeviceInfo, string> field)
@@ -199,10 +199,10 @@ namespace PMM2.WPF.Controllers
             {
                 return;
             }
-            m_Pmm.DataUpdated -= Pmm_DataUpdated;
-            m_Pmm.DataUpdated += Pmm_DataUpdated;
-            m_Pmm.SetSampleRate(m_WaveformSampleCount, m_WaveformDecimation);
-            m_Pmm.StartReader();
+            _Pmm.DataUpdated -= Pmm_DataUpdated;
+            _Pmm.DataUpdated += Pmm_DataUpdated;
+            _Pmm.SetSampleRate(_WaveformSampleCount, _WaveformDecimation);
+            _Pmm.StartReader();
         }
 
         /// <summary>
@@ -210,22 +210,22 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public void StopAndFlushPacketReader()
         {
-            if (m_Pmm == null)
+            if (_Pmm == null)
             {
                 return;
             }
-            m_Pmm.StopReader();
-            m_Pmm.DataUpdated -= Pmm_DataUpdated;
-            m_SnapshotRequest?.TrySetCanceled();
+            _Pmm.StopReader();
+            _Pmm.DataUpdated -= Pmm_DataUpdated;
+            _SnapshotRequest?.TrySetCanceled();
         }
 
         public void SetSampleRate(int count, int decimation)
         {
-            m_WaveformSampleCount = count;
-            m_WaveformDecimation = decimation;
+            _WaveformSampleCount = count;
+            _WaveformDecimation = decimation;
             if (IsConnected)
             {
-                m_Pmm.SetSampleRate(count, decimation);
+                _Pmm.SetSampleRate(count, decimation);
             }
         }
 
@@ -233,7 +233,7 @@ namespace PMM2.WPF.Controllers
         {
             if (IsConnected)
             {
-                m_Pmm.ToggleTrigger();
+                _Pmm.ToggleTrigger();
             }
         }
 
@@ -241,7 +241,7 @@ namespace PMM2.WPF.Controllers
         {
             if (IsConnected)
             {
-                m_Pmm.ResetMinMax();
+                _Pmm.ResetMinMax();
             }
         }
 
@@ -249,7 +249,7 @@ namespace PMM2.WPF.Controllers
         {
             if (IsConnected)
             {
-                m_Pmm.ResetTimers();
+                _Pmm.ResetTimers();
             }
         }
 
@@ -263,32 +263,32 @@ namespace PMM2.WPF.Controllers
             {
                 Pmm pmm = (Pmm)sender;
                 DateTime now = DateTime.Now;
-                bool recordRow = m_bIsRecording && now >= m_NextRecordingTime && now < m_RecordingEnd;
-                TaskCompletionSource<MeterData> snapshotRequest = m_SnapshotRequest;
+                bool recordRow = _bIsRecording && now >= _NextRecordingTime && now < _RecordingEnd;
+                TaskCompletionSource<MeterData> snapshotRequest = _SnapshotRequest;
                 bool calculateHarmonics = _App.CommonCollections.SelectedView == CommonCollections.PMM2ViewType.Harmonics
-                    || (recordRow && MeterDataCsv.WantsHarmonics(m_RecordingHarmonics))
-                    || (snapshotRequest != null && m_bSnapshotHarmonics);
+                    || (recordRow && MeterDataCsv.WantsHarmonics(_RecordingHarmonics))
+                    || (snapshotRequest != null && _bSnapshotHarmonics);
 
                 MeterData meterData = new MeterData();
                 meterData.UpdateFromPmmData(pmm, _App.CommonCollections.ConfigSettings.BaseFrequency, pmm.m_WaveformSamples, pmm.m_WaveformDecimation, calculateHarmonics);
 
                 if (recordRow)
                 {
-                    m_NextRecordingTime = now + m_RecordingPeriod;
-                    AppendRow(ConstantsCollection.RecordingsFileFolder, m_RecordingFileName, ++m_RecordingRowNumber, now, meterData, m_RecordingHarmonics);
+                    _NextRecordingTime = now + _RecordingPeriod;
+                    AppendRow(ConstantsCollection.RecordingsFileFolder, _RecordingFileName, ++_RecordingRowNumber, now, meterData, _RecordingHarmonics);
                     // Each row's min and max cover the time since the previous row.
                     pmm.ResetMinMax();
                 }
                 snapshotRequest?.TrySetResult(meterData);
 
-                if (!m_bMeterDataPending)
+                if (!_bMeterDataPending)
                 {
-                    m_bMeterDataPending = true;
-                    bool triggerChanged = meterData.TriggerState != m_LastTriggerState;
-                    m_LastTriggerState = meterData.TriggerState;
+                    _bMeterDataPending = true;
+                    bool triggerChanged = meterData.TriggerState != _LastTriggerState;
+                    _LastTriggerState = meterData.TriggerState;
                     _App.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        m_bMeterDataPending = false;
+                        _bMeterDataPending = false;
                         if (triggerChanged)
                         {
                             TriggerStateChanged?.Invoke(this, meterData.TriggerState == true);
@@ -318,16 +318,16 @@ namespace PMM2.WPF.Controllers
             switch (configurationType)
             {
                 case PmmConfigurationType.System:
-                    MapSystemConfig(settings, m_Pmm.m_Cfg);
+                    MapSystemConfig(settings, _Pmm.m_Cfg);
                     break;
                 case PmmConfigurationType.BinaryInput:
-                    MapBinaryInputConfig(settings, m_Pmm.m_Cfg);
+                    MapBinaryInputConfig(settings, _Pmm.m_Cfg);
                     break;
                 case PmmConfigurationType.Channel:
-                    MapChannelConfig(settings, m_Pmm.m_Cfg);
+                    MapChannelConfig(settings, _Pmm.m_Cfg);
                     break;
                 case PmmConfigurationType.Timer:
-                    MapTimerConfig(settings, m_Pmm.m_Cfg);
+                    MapTimerConfig(settings, _Pmm.m_Cfg);
                     break;
             }
             SendConfig();
@@ -348,15 +348,15 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public void UpdatePmmClassConfigs()
         {
-            if (m_Pmm == null)
+            if (_Pmm == null)
             {
                 return;
             }
             MeterConfigSettings settings = _App.CommonCollections.ConfigSettings;
-            MapSystemConfig(settings, m_Pmm.m_Cfg);
-            MapChannelConfig(settings, m_Pmm.m_Cfg);
-            MapBinaryInputConfig(settings, m_Pmm.m_Cfg);
-            MapTimerConfig(settings, m_Pmm.m_Cfg);
+            MapSystemConfig(settings, _Pmm.m_Cfg);
+            MapChannelConfig(settings, _Pmm.m_Cfg);
+            MapBinaryInputConfig(settings, _Pmm.m_Cfg);
+            MapTimerConfig(settings, _Pmm.m_Cfg);
         }
 
         /// <summary>
@@ -366,9 +366,9 @@ namespace PMM2.WPF.Controllers
         public MeterConfigSettings GetConfigValuesFromUnit()
         {
             MeterConfigSettings settings = new MeterConfigSettings(_App);
-            if (m_Pmm != null)
+            if (_Pmm != null)
             {
-                CopyConfigToSettings(m_Pmm.m_Cfg, settings);
+                CopyConfigToSettings(_Pmm.m_Cfg, settings);
             }
             return settings;
         }
@@ -380,18 +380,18 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public bool GetConfigsDefault(MeterConfigSettings settings)
         {
-            if (!IsConnected || !m_bConfigSent)
+            if (!IsConnected || !_bConfigSent)
             {
                 return false;
             }
-            CopyConfigToSettings(m_Pmm.m_Cfg, settings);
+            CopyConfigToSettings(_Pmm.m_Cfg, settings);
             return true;
         }
 
         private void SendConfig()
         {
-            m_Pmm.SendConfig();
-            m_bConfigSent = true;
+            _Pmm.SendConfig();
+            _bConfigSent = true;
             foreach (ChannelConfigItem item in _App.CommonCollections.ConfigSettings.ChannelConfig.VoltageChannelItems.Concat(_App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelItems))
             {
                 item.NeedsUpdate = false;
@@ -558,55 +558,55 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public void StartRecording(SelectedHarmoicsData harmonics, string fileName, double periodSec, double maxTimeSec)
         {
-            if (m_bIsRecording)
+            if (_bIsRecording)
             {
                 return;
             }
-            m_RecordingFileName = CheckFileAnHeader(fileName, ConstantsCollection.RecordingsFileFolder, harmonics).Item2;
-            m_RecordingHarmonics = harmonics;
-            m_RecordingRowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.RecordingsFileFolder), m_RecordingFileName));
-            m_RecordingPeriod = TimeSpan.FromSeconds(periodSec);
-            m_NextRecordingTime = DateTime.Now;
-            m_RecordingEnd = m_NextRecordingTime.AddSeconds(maxTimeSec);
-            m_bIsRecording = true;
-            LogHelper.LogInfo("MeterReadingService: recording into " + m_RecordingFileName + " every " + periodSec + " s for " + maxTimeSec + " s.");
+            _RecordingFileName = CheckFileAnHeader(fileName, ConstantsCollection.RecordingsFileFolder, harmonics).Item2;
+            _RecordingHarmonics = harmonics;
+            _RecordingRowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.RecordingsFileFolder), _RecordingFileName));
+            _RecordingPeriod = TimeSpan.FromSeconds(periodSec);
+            _NextRecordingTime = DateTime.Now;
+            _RecordingEnd = _NextRecordingTime.AddSeconds(maxTimeSec);
+            _bIsRecording = true;
+            LogHelper.LogInfo("MeterReadingService: recording into " + _RecordingFileName + " every " + periodSec + " s for " + maxTimeSec + " s.");
             RecordingStateChanged?.Invoke(this, true);
         }
 
         public void StopRecording()
         {
-            if (!m_bIsRecording)
+            if (!_bIsRecording)
             {
                 return;
             }
-            m_bIsRecording = false;
-            LogHelper.LogInfo("MeterReadingService: recording into " + m_RecordingFileName + " stopped.");
+            _bIsRecording = false;
+            LogHelper.LogInfo("MeterReadingService: recording into " + _RecordingFileName + " stopped.");
             RecordingStateChanged?.Invoke(this, false);
         }
 
         public void AddToScheduledList(SelectedHarmoicsData harmonics, string fileName, double interval, double maxTime, DateTime startTime)
         {
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                m_ScheduledEvents.Add(new ScheduledEvents(harmonics, fileName, interval, maxTime, startTime));
+                _ScheduledEvents.Add(new ScheduledEvents(harmonics, fileName, interval, maxTime, startTime));
             }
             ChangingRecordingList?.Invoke(this, false);
         }
 
         public void RemoveFromScheduledList(ScheduledEvents scheduledEvent)
         {
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                m_ScheduledEvents.Remove(scheduledEvent);
+                _ScheduledEvents.Remove(scheduledEvent);
             }
             ChangingRecordingList?.Invoke(this, true);
         }
 
         public List<ScheduledEvents> GetScheduledList()
         {
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                return m_ScheduledEvents.ToList();
+                return _ScheduledEvents.ToList();
             }
         }
 
@@ -616,15 +616,15 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         private void CheckRecordingTimes()
         {
-            if (m_bIsRecording && DateTime.Now >= m_RecordingEnd)
+            if (_bIsRecording && DateTime.Now >= _RecordingEnd)
             {
                 StopRecording();
             }
             ScheduledEvents dueEvent;
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                dueEvent = m_bIsRecording ? null : m_ScheduledEvents.FirstOrDefault(scheduledEvent => scheduledEvent.StartTime <= DateTime.Now);
-                m_ScheduledEvents.Remove(dueEvent);
+                dueEvent = _bIsRecording ? null : _ScheduledEvents.FirstOrDefault(scheduledEvent => scheduledEvent.StartTime <= DateTime.Now);
+                _ScheduledEvents.Remove(dueEvent);
             }
             if (dueEvent != null)
             {
@@ -678,14 +678,14 @@ namespace PMM2.WPF.Controllers
             if (IsConnected)
             {
                 TaskCompletionSource<MeterData> request = new TaskCompletionSource<MeterData>(TaskCreationOptions.RunContinuationsAsynchronously);
-                m_bSnapshotHarmonics = MeterDataCsv.WantsHarmonics(harmonics);
-                m_SnapshotRequest = request;
+                _bSnapshotHarmonics = MeterDataCsv.WantsHarmonics(harmonics);
+                _SnapshotRequest = request;
                 if (await Task.WhenAny(request.Task, Task.Delay(SnapshotTimeoutMs)) == request.Task && request.Task.Status == TaskStatus.RanToCompletion)
                 {
                     int rowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.SnapshotsFileFolder), name)) + 1;
                     written = AppendRow(ConstantsCollection.SnapshotsFileFolder, name, rowNumber, DateTime.Now, request.Task.Result, harmonics);
                 }
-                m_SnapshotRequest = null;
+                _SnapshotRequest = null;
             }
             return Tuple.Create(written, name);
         }

@@ -20,8 +20,8 @@ namespace PMM2.WPF.LocalizationResources
         /// <summary>
         /// Translation file codes in LanguageEnum order (English, Spanish, French, German, Chinese).
         /// </summary>
-        private static readonly string[] m_LanguageFileCodes = { "en", "es", "fr", "de", "zh" };
-        private readonly Dictionary<string, string> m_Translations = new Dictionary<string, string>();
+        private static readonly string[] _LanguageFileCodes = { "en", "es", "fr", "de", "zh" };
+        private readonly Dictionary<string, string> _Translations = new Dictionary<string, string>();
         #endregion Fields
 
         #region Properties
@@ -34,17 +34,17 @@ namespace PMM2.WPF.LocalizationResources
             // GetDriveInfo is used rather than ConstantsCollection, whose initializers read
             // AppResources and so come back here.
             int language = GetSelectedLanguage();
-            if (language < 0 || language >= m_LanguageFileCodes.Length)
+            if (language < 0 || language >= _LanguageFileCodes.Length)
                 return;
 
-            string languageFile = Path.Combine(new GetDriveInfo().TranslationFolderPath, $"AppResources.{m_LanguageFileCodes[language]}.resx");
+            string languageFile = Path.Combine(new GetDriveInfo().TranslationFolderPath, $"AppResources.{_LanguageFileCodes[language]}.resx");
             if (File.Exists(languageFile))
             {
                 foreach (XElement data in XDocument.Load(languageFile).Root.Elements("data"))
                 {
                     XElement value = data.Element("value");
                     if (value != null)
-                        m_Translations[(string)data.Attribute("name")] = value.Value;
+                        _Translations[(string)data.Attribute("name")] = value.Value;
                 }
                 LanguageFileExist = true;
             }
@@ -54,7 +54,7 @@ namespace PMM2.WPF.LocalizationResources
         #region Methods
         public override string GetString(string name, CultureInfo culture)
         {
-            return m_Translations.TryGetValue(name, out string translation) ? translation : base.GetString(name, culture);
+            return _Translations.TryGetValue(name, out string translation) ? translation : base.GetString(name, culture);
         }
 
         /// <summary>

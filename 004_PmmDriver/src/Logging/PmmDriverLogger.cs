@@ -25,11 +25,6 @@ namespace PmmDriver.Logging
         public static event EventHandler<LogEventArgs> AddDriverInfoLog;
         public static event EventHandler<LogEventArgs> AddDriverErrorLog;
 
-        public static void LogInfo(string msg)
-        {
-            AddInfoLog?.Invoke(null, new LogEventArgs(msg, null));
-        }
-
         public static void LogError(string msg, Exception ex)
         {
             AddErrorLog?.Invoke(null, new LogEventArgs(msg, ex));

@@ -80,7 +80,7 @@ namespace PMM2.WPF.Views.CustomControls
             bool tooLong = ButtonNumberOfChars > 0 && result.Length > ButtonNumberOfChars;
             bool outOfRange = ButtonMaxIntValue > ButtonMinIntValue
                 && !(int.TryParse(result, out int value) && value >= ButtonMinIntValue && value <= ButtonMaxIntValue);
-            // A result containing "discard" leaves the text as it was.
+            // A result containing "discard", too long or out of range leaves the text as it was.
             if (!result.Contains("discard") && !tooLong && !outOfRange)
             {
                 (e.Source as TextBox).Text = mTempWindow.ResultValue;
