@@ -194,10 +194,11 @@ namespace PmmDriver
 
             if (m_HarmonicsData.m_UseRefChanFreq)
                 m_HarmonicsData.Frequency = CalculateDetectedFrequency();
-            m_HarmonicsData.m_IorV = IORV.V;
-            for (int i = 0; i < 4; i++)
+            // V1-V4, then I1-I4.
+            for (int i = 0; i < 8; i++)
             {
-                m_HarmonicsData.m_ChanNdx = i;
+                m_HarmonicsData.m_IorV = i < 4 ? IORV.V : IORV.I;
+                m_HarmonicsData.m_ChanNdx = i % 4;
                 FFT.GetFFT(ref m_WaveformData, ref m_HarmonicsData, m_WaveformSamples, m_WaveformDecimation);
             }
             m_UpdateCount++;

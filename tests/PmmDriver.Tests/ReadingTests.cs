@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Simulator;
 using Xunit;
@@ -16,7 +17,7 @@ namespace PmmDriver.Tests
     public class ReadingTests
     {
         [Fact]
-        public void ReaderRaisesItsEventAndReadsTheBinaryInputs()
+        public void ReaderRaisesItsEventAndFillsBinaryInputsAndCurrentHarmonics()
         {
             PmmSimulator simulator = new PmmSimulator(0, 0);
             simulator.Dispatch(null, "BIS,1,1");
@@ -30,6 +31,8 @@ namespace PmmDriver.Tests
                 Assert.True(pmm.m_Cfg.m_bConnectedRTS);
                 Assert.Equal(new[] { false, true }, pmm.m_bBiState);
                 Assert.All(pmm.m_WaveformData.m_BI[1], sample => Assert.Equal(1, sample));
+                // The currents' FFTs beside the voltages': I1 has the stand-in's 10 % fifth harmonic.
+                Assert.Equal(0.5, pmm.m_HarmonicsData.m_I_FFT_Results[0].OrderBy(pair => pair.Key).ElementAt(5).Value, 0.05);
             }
             finally
             {

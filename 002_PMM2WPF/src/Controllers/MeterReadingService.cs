@@ -69,6 +69,7 @@ namespace PMM2.WPF.Controllers
         private DateTime _RecordingEnd;
         private DateTime _NextRecordingTime;
         private int _RecordingRowNumber;
+        private int _RecordingFileCount;
 
         private volatile TaskCompletionSource<MeterData> _SnapshotRequest;
         private volatile bool _bSnapshotHarmonics;
@@ -275,7 +276,7 @@ namespace PMM2.WPF.Controllers
                 if (recordRow)
                 {
                     _NextRecordingTime = now + _RecordingPeriod;
-                    AppendRow(ConstantsCollection.RecordingsFileFolder, _RecordingFileName, ++_RecordingRowNumber, now, meterData, _RecordingHarmonics);
+                    RecordRow(now, meterData);
                     // Each row's min and max cover the time since the previous row.
                     pmm.ResetMinMax();
                 }
@@ -554,7 +555,7 @@ namespace PMM2.WPF.Controllers
         #region Recording and snapshots
         /// <summary>
         /// Records a row every periodSec seconds for maxTimeSec seconds into the file in the
-        /// recordings folder, which CheckFileAnHeader picks.
+        /// recordings folder, which OpenFile picks.
         /// </summary>
         public void StartRecording(SelectedHarmoicsData harmonics, string fileName, double periodSec, double maxTimeSec)
         {
@@ -562,7 +563,8 @@ namespace PMM2.WPF.Controllers
             {
                 return;
             }
-            _RecordingFileName = CheckFileAnHeader(fileName, ConstantsCollection.RecordingsFileFolder, harmonics).Item2;
+            _RecordingFileName = OpenFile(fileName, ConstantsCollection.RecordingsFileFolder, harmonics);
+            _RecordingFileCount = 1;
             _RecordingHarmonics = harmonics;
             _RecordingRowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.RecordingsFileFolder), _RecordingFileName));
             _RecordingPeriod = TimeSpan.FromSeconds(periodSec);
@@ -641,30 +643,57 @@ namespace PMM2.WPF.Controllers
         }
 
         /// <summary>
-        /// Makes sure the CSV file in the folder carries the header of this harmonics choice:
-        /// a missing file is created with it; an existing file with another header gives way to
-        /// the next name in its series. Item1 is true when the file is new, Item2 is its name.
+        /// The CSV file in the folder that rows of this harmonics choice go to: a missing file or
+        /// one with their header keeps the name; one with another header gives way to the next
+        /// name in its series. Item1 is true when that file does not exist yet, Item2 is its name.
+        /// Nothing is written here.
         /// </summary>
         public Tuple<bool, string> CheckFileAnHeader(string fileName, string folder, SelectedHarmoicsData harmonics)
         {
-            string header = MeterDataCsv.Header(harmonics);
             string folderPath = _App.Storage.GetPmmStoragePath(folder);
             string name = Path.GetFileName(fileName);
-            if (File.Exists(Path.Combine(folderPath, name)) && !MeterDataCsv.HeaderMatches(Path.Combine(folderPath, name), header))
+            if (File.Exists(Path.Combine(folderPath, name)) && !MeterDataCsv.HeaderMatches(Path.Combine(folderPath, name), MeterDataCsv.Header(harmonics)))
             {
                 name = FileHelper.GetNextFileNameInSeries(name, folder);
             }
-            if (File.Exists(Path.Combine(folderPath, name)))
+            return Tuple.Create(!File.Exists(Path.Combine(folderPath, name)), name);
+        }
+
+        /// <summary>
+        /// The file CheckFileAnHeader picks, with the header written into it when it is new.
+        /// </summary>
+        private string OpenFile(string fileName, string folder, SelectedHarmoicsData harmonics)
+        {
+            Tuple<bool, string> file = CheckFileAnHeader(fileName, folder, harmonics);
+            if (file.Item1)
             {
-                return Tuple.Create(false, name);
+                _App.Storage.CreateFolderOnDevice(folder);
+                AppendLine(folder, file.Item2, MeterDataCsv.Header(harmonics));
             }
-            _App.Storage.CreateFolderOnDevice(folder);
-            string error = _App.Storage.AppendToFile(folder, name, header + "\n");
-            if (!string.IsNullOrEmpty(error))
+            return file.Item2;
+        }
+
+        /// <summary>
+        /// Appends the row to the recording's file. A file past RecordingMaxFileSize bytes gives
+        /// way to the next file of its series, and the recording stops when the
+        /// RecordingMaxNumberOfFiles-th file is past it.
+        /// </summary>
+        private void RecordRow(DateTime time, MeterData meterData)
+        {
+            string folder = ConstantsCollection.RecordingsFileFolder;
+            FileInfo file = new FileInfo(Path.Combine(_App.Storage.GetPmmStoragePath(folder), _RecordingFileName));
+            if (file.Exists && file.Length > Properties.Settings.Default.RecordingMaxFileSize)
             {
-                LogHelper.LogError("MeterReadingService: could not create " + name + ": " + error);
+                if (_RecordingFileCount >= Properties.Settings.Default.RecordingMaxNumberOfFiles)
+                {
+                    StopRecording();
+                    return;
+                }
+                _RecordingFileCount++;
+                _RecordingFileName = OpenFile(FileHelper.GetNextFileNameInSeries(_RecordingFileName, folder), folder, _RecordingHarmonics);
+                _RecordingRowNumber = 0;
             }
-            return Tuple.Create(true, name);
+            AppendLine(folder, _RecordingFileName, MeterDataCsv.Row(++_RecordingRowNumber, time, meterData, _RecordingHarmonics));
         }
 
         /// <summary>
@@ -682,17 +711,18 @@ namespace PMM2.WPF.Controllers
                 _SnapshotRequest = request;
                 if (await Task.WhenAny(request.Task, Task.Delay(SnapshotTimeoutMs)) == request.Task && request.Task.Status == TaskStatus.RanToCompletion)
                 {
+                    OpenFile(name, ConstantsCollection.SnapshotsFileFolder, harmonics);
                     int rowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.SnapshotsFileFolder), name)) + 1;
-                    written = AppendRow(ConstantsCollection.SnapshotsFileFolder, name, rowNumber, DateTime.Now, request.Task.Result, harmonics);
+                    written = AppendLine(ConstantsCollection.SnapshotsFileFolder, name, MeterDataCsv.Row(rowNumber, DateTime.Now, request.Task.Result, harmonics));
                 }
                 _SnapshotRequest = null;
             }
             return Tuple.Create(written, name);
         }
 
-        private bool AppendRow(string folder, string fileName, int rowNumber, DateTime time, MeterData meterData, SelectedHarmoicsData harmonics)
+        private bool AppendLine(string folder, string fileName, string line)
         {
-            string error = _App.Storage.AppendToFile(folder, fileName, MeterDataCsv.Row(rowNumber, time, meterData, harmonics) + "\n");
+            string error = _App.Storage.AppendToFile(folder, fileName, line + "\n");
             if (!string.IsNullOrEmpty(error))
             {
                 LogHelper.LogError("MeterReadingService: could not write to " + fileName + ": " + error);

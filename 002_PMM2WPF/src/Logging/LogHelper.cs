@@ -57,6 +57,9 @@ namespace PMM2.WPF.Logging
                 {
                     Directory.Delete(ConstantsCollection.PmmStorageFileFolder + @"\" + ConstantsCollection.LocalLogDir, true);
                 }
+                // The log folders are made again: the file explorer's Logs tab lists them.
+                Directory.CreateDirectory(ConstantsCollection.PmmStorageFileFolder + @"\" + ConstantsCollection.AppLogFileFolder);
+                Directory.CreateDirectory(ConstantsCollection.PmmStorageFileFolder + @"\" + ConstantsCollection.DriverLogFileFolder);
             }
             catch (Exception ex)
             {

@@ -41,7 +41,7 @@ namespace PMM2.WPF.Classes.Helpers
                     selectedHarmoicsData.C_Channels[3]
                 };
 
-                ChosenHarmonicsData = new SelectedHarmoicsData(selectedHarmoicsData.ActiveHzText, v_Channels_harmonics, c_Channels_harmonics);
+                ChosenHarmonicsData = new SelectedHarmoicsData(selectedHarmoicsData.ActiveHzText, v_Channels_harmonics, c_Channels_harmonics) { HarmonicsIsOn = selectedHarmoicsData.HarmonicsIsOn };
             }
             else
                 ChosenHarmonicsData = null;

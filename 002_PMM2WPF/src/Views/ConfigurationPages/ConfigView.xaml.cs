@@ -156,8 +156,9 @@ namespace PMM2.WPF.Views.ConfigurationPages
         #region Event Handlers
         /// <summary>
         /// From System Info reached through the System section, Back returns to that section. From
-        /// anywhere else it passes the system configuration to the meter controller and returns to
-        /// the meter view.
+        /// anywhere else it passes the whole configuration (a profile chosen here changes all of it)
+        /// to the meter controller, brings the views' colours up to date and returns to the meter
+        /// view.
         /// </summary>
         private void BackButton_Clicked(object sender, RoutedEventArgs e)
         {
@@ -172,8 +173,9 @@ namespace PMM2.WPF.Views.ConfigurationPages
             {
 
                 // The configuration is handed over before the page switch, so the meter view is
-                // shown only after UpdateConfigs has returned.
-                this._App.CommonCollections.MeterController.UpdateConfigs(PmmConfigurationType.System);
+                // shown only after UpdateAllConfigs has returned.
+                this._App.CommonCollections.MeterController.UpdateAllConfigs();
+                this._App.CommonCollections.UpdateViewStyles();
                 this._App.MainWindow.ChangePage(Collections.CommonCollections.PMM2PageView.Meter);
             }
         }

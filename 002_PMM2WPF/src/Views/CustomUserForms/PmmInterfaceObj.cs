@@ -190,10 +190,15 @@ namespace PMM2.WPF.Views.CustomUserForms
         public double Phase { get => Classes.Settings.PhaseConfigSettings.TranslatePhase(Classes.Settings.PhaseConfigSettings.PhaseConvention.ThreeSixtyLag, _App.CommonCollections.ConfigSettings.PhaseConfig.Convention, Iv.m_Phase); }
         public double Freq => Iv.m_Freq;
 
+        /// <summary>
+        /// The RMS of harmonic order HarmNdx (0 is DC) in the reader's last FFT of this channel; 0
+        /// before the first FFT and past the last order.
+        /// </summary>
         public double Harmonic(int HarmNdx)
         {
-            if (Ndx < 0 || Ndx >= 30) { return 0; }
-            return PmmDriver.g.m_Pmm.m_HarmonicsData.m_V_FFT_Results[Ndx].OrderBy(fftPair => fftPair.Key).ElementAt(HarmNdx).Value;
+            var results = bVoltage ? PmmDriver.g.m_Pmm.m_HarmonicsData.m_V_FFT_Results[Ndx] : PmmDriver.g.m_Pmm.m_HarmonicsData.m_I_FFT_Results[Ndx];
+            if (results == null || HarmNdx < 0 || HarmNdx >= results.Count) { return 0; }
+            return results.OrderBy(fftPair => fftPair.Key).ElementAt(HarmNdx).Value;
         }
 
         public VbVector(bool IsVoltage, int ndx)

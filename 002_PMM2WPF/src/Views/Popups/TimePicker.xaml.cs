@@ -78,7 +78,7 @@ namespace PMM2.WPF.Views.Popups
             _Second = 0;
             HourFormatIs24 = string.IsNullOrWhiteSpace(_SelectedTime.ToString("tt"));
             StartTimeDatePicker.DisplayDateStart = DateTime.Now;
-            StartTimeDatePicker.SelectedDate = DateTime.Now;
+            StartTimeDatePicker.SelectedDate = _SelectedTime.Date;
             if (HourFormatIs24)
             {
                 HourFormatComboBox.Visibility = Visibility.Hidden;
@@ -89,6 +89,8 @@ namespace PMM2.WPF.Views.Popups
                 HourFormatComboBox.ItemsSource = HourFormat;
                 HourFormatComboBox.SelectedItem = _SelectedTime.ToString("tt");
             }
+            // Subscribed last: until the AM/PM is selected, SetSelectedTime reads the hour wrong.
+            StartTimeDatePicker.SelectedDateChanged += (sender, e) => SetSelectedTime();
         }
 
         private void SetSelectedTime()
@@ -111,7 +113,7 @@ namespace PMM2.WPF.Views.Popups
                     }
                 }
 
-                _SelectedTime = SelectedTime.Date + new TimeSpan(tempHour, _Minute, _Second);
+                _SelectedTime = (StartTimeDatePicker.SelectedDate ?? SelectedTime).Date + new TimeSpan(tempHour, _Minute, _Second);
                 StartAtSetTimeButton.Text = $"{AppResources.TimePicker_SelectedTime}{Environment.NewLine}{_SelectedTime:G}";
             }
 
