@@ -46,35 +46,36 @@ namespace PMM2.WPF.Controllers
         private const int SnapshotTimeoutMs = 5000;
 
         private readonly App _App;
-        private Pmm m_Pmm;
+        private Pmm _Pmm;
 
         /// <summary>
         /// True once the settings have been sent, so m_Cfg is what the instrument holds.
         /// </summary>
-        private bool m_bConfigSent;
+        private bool _bConfigSent;
 
-        private int m_WaveformSampleCount = 250;
-        private int m_WaveformDecimation = 4;
+        private int _WaveformSampleCount = 250;
+        private int _WaveformDecimation = 4;
 
         /// <summary>
         /// Set while a MeterData waits for the UI thread; packets arriving meanwhile are not shown.
         /// </summary>
-        private volatile bool m_bMeterDataPending;
-        private bool? m_LastTriggerState;
+        private volatile bool _bMeterDataPending;
+        private bool? _LastTriggerState;
 
-        private volatile bool m_bIsRecording;
-        private string m_RecordingFileName;
-        private SelectedHarmoicsData m_RecordingHarmonics;
-        private TimeSpan m_RecordingPeriod;
-        private DateTime m_RecordingEnd;
-        private DateTime m_NextRecordingTime;
-        private int m_RecordingRowNumber;
+        private volatile bool _bIsRecording;
+        private string _RecordingFileName;
+        private SelectedHarmoicsData _RecordingHarmonics;
+        private TimeSpan _RecordingPeriod;
+        private DateTime _RecordingEnd;
+        private DateTime _NextRecordingTime;
+        private int _RecordingRowNumber;
+        private int _RecordingFileCount;
 
-        private volatile TaskCompletionSource<MeterData> m_SnapshotRequest;
-        private volatile bool m_bSnapshotHarmonics;
+        private volatile TaskCompletionSource<MeterData> _SnapshotRequest;
+        private volatile bool _bSnapshotHarmonics;
 
-        private readonly List<ScheduledEvents> m_ScheduledEvents = new List<ScheduledEvents>();
-        private readonly System.Threading.Timer m_ScheduleTimer;
+        private readonly List<ScheduledEvents> _ScheduledEvents = new List<ScheduledEvents>();
+        private readonly System.Threading.Timer _ScheduleTimer;
         #endregion
 
         #region Events
@@ -94,8 +95,8 @@ namespace PMM2.WPF.Controllers
         #endregion
 
         #region Properties
-        public bool IsConnected => m_Pmm != null && m_Pmm.m_Sock != null && m_Pmm.m_Sock.Connected;
-        public bool IsRecording => m_bIsRecording;
+        public bool IsConnected => _Pmm != null && _Pmm.m_Sock != null && _Pmm.m_Sock.Connected;
+        public bool IsRecording => _bIsRecording;
 
         /// <summary>
         /// The waveform capture the harmonics view asks for: 1024 samples at 7.2 kHz span several
@@ -124,7 +125,7 @@ namespace PMM2.WPF.Controllers
         public MeterReadingService(App app)
         {
             _App = app;
-            m_ScheduleTimer = new System.Threading.Timer(state => CheckRecordingTimes(), null, 1000, 1000);
+            _ScheduleTimer = new System.Threading.Timer(state => CheckRecordingTimes(), null, 1000, 1000);
         }
         #endregion
 
@@ -136,37 +137,37 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public bool SetInstrument(DeviceInfo deviceInfo)
         {
-            if (m_Pmm != null)
+            if (_Pmm != null)
             {
                 StopAndFlushPacketReader();
-                m_Pmm.Close();
+                _Pmm.Close();
             }
-            m_Pmm = new Pmm();
-            m_Pmm.m_DeviceInfo = deviceInfo;
-            m_bConfigSent = false;
-            m_LastTriggerState = null;
+            _Pmm = new Pmm();
+            _Pmm.m_DeviceInfo = deviceInfo;
+            _bConfigSent = false;
+            _LastTriggerState = null;
             if (deviceInfo.m_IsInBFmode)
             {
                 return false;
             }
-            if (!m_Pmm.Open(PmmPort))
+            if (!_Pmm.Open(PmmPort))
             {
                 LogHelper.LogError("MeterReadingService: could not connect to " + deviceInfo.m_IPaddress + ".");
                 return false;
             }
-            deviceInfo.GetQCInfo(m_Pmm);
+            deviceInfo.GetQCInfo(_Pmm);
             LogHelper.LogInfo("MeterReadingService: connected to " + deviceInfo.m_SN + " at " + deviceInfo.m_IPaddress + ".");
             return true;
         }
 
         public bool IsPmmSet()
         {
-            return m_Pmm != null;
+            return _Pmm != null;
         }
 
         public DeviceInfo GetActivePmmDeviceInfo()
         {
-            return m_Pmm?.m_DeviceInfo;
+            return _Pmm?.m_DeviceInfo;
         }
 
         public BlackfinDownloaderLite GetBlackfinDownloaderLiteForCurrentPmm()
@@ -179,7 +180,7 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public object GetInterfaceObj()
         {
-            return new PmmInterfaceObj(m_Pmm);
+            return new PmmInterfaceObj(_Pmm);
         }
 
         private string DeviceField(Func<DeviceInfo, string> field)
@@ -199,10 +200,10 @@ namespace PMM2.WPF.Controllers
             {
                 return;
             }
-            m_Pmm.DataUpdated -= Pmm_DataUpdated;
-            m_Pmm.DataUpdated += Pmm_DataUpdated;
-            m_Pmm.SetSampleRate(m_WaveformSampleCount, m_WaveformDecimation);
-            m_Pmm.StartReader();
+            _Pmm.DataUpdated -= Pmm_DataUpdated;
+            _Pmm.DataUpdated += Pmm_DataUpdated;
+            _Pmm.SetSampleRate(_WaveformSampleCount, _WaveformDecimation);
+            _Pmm.StartReader();
         }
 
         /// <summary>
@@ -210,22 +211,22 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public void StopAndFlushPacketReader()
         {
-            if (m_Pmm == null)
+            if (_Pmm == null)
             {
                 return;
             }
-            m_Pmm.StopReader();
-            m_Pmm.DataUpdated -= Pmm_DataUpdated;
-            m_SnapshotRequest?.TrySetCanceled();
+            _Pmm.StopReader();
+            _Pmm.DataUpdated -= Pmm_DataUpdated;
+            _SnapshotRequest?.TrySetCanceled();
         }
 
         public void SetSampleRate(int count, int decimation)
         {
-            m_WaveformSampleCount = count;
-            m_WaveformDecimation = decimation;
+            _WaveformSampleCount = count;
+            _WaveformDecimation = decimation;
             if (IsConnected)
             {
-                m_Pmm.SetSampleRate(count, decimation);
+                _Pmm.SetSampleRate(count, decimation);
             }
         }
 
@@ -233,7 +234,7 @@ namespace PMM2.WPF.Controllers
         {
             if (IsConnected)
             {
-                m_Pmm.ToggleTrigger();
+                _Pmm.ToggleTrigger();
             }
         }
 
@@ -241,7 +242,7 @@ namespace PMM2.WPF.Controllers
         {
             if (IsConnected)
             {
-                m_Pmm.ResetMinMax();
+                _Pmm.ResetMinMax();
             }
         }
 
@@ -249,7 +250,7 @@ namespace PMM2.WPF.Controllers
         {
             if (IsConnected)
             {
-                m_Pmm.ResetTimers();
+                _Pmm.ResetTimers();
             }
         }
 
@@ -263,32 +264,32 @@ namespace PMM2.WPF.Controllers
             {
                 Pmm pmm = (Pmm)sender;
                 DateTime now = DateTime.Now;
-                bool recordRow = m_bIsRecording && now >= m_NextRecordingTime && now < m_RecordingEnd;
-                TaskCompletionSource<MeterData> snapshotRequest = m_SnapshotRequest;
+                bool recordRow = _bIsRecording && now >= _NextRecordingTime && now < _RecordingEnd;
+                TaskCompletionSource<MeterData> snapshotRequest = _SnapshotRequest;
                 bool calculateHarmonics = _App.CommonCollections.SelectedView == CommonCollections.PMM2ViewType.Harmonics
-                    || (recordRow && MeterDataCsv.WantsHarmonics(m_RecordingHarmonics))
-                    || (snapshotRequest != null && m_bSnapshotHarmonics);
+                    || (recordRow && MeterDataCsv.WantsHarmonics(_RecordingHarmonics))
+                    || (snapshotRequest != null && _bSnapshotHarmonics);
 
                 MeterData meterData = new MeterData();
                 meterData.UpdateFromPmmData(pmm, _App.CommonCollections.ConfigSettings.BaseFrequency, pmm.m_WaveformSamples, pmm.m_WaveformDecimation, calculateHarmonics);
 
                 if (recordRow)
                 {
-                    m_NextRecordingTime = now + m_RecordingPeriod;
-                    AppendRow(ConstantsCollection.RecordingsFileFolder, m_RecordingFileName, ++m_RecordingRowNumber, now, meterData, m_RecordingHarmonics);
+                    _NextRecordingTime = now + _RecordingPeriod;
+                    RecordRow(now, meterData);
                     // Each row's min and max cover the time since the previous row.
                     pmm.ResetMinMax();
                 }
                 snapshotRequest?.TrySetResult(meterData);
 
-                if (!m_bMeterDataPending)
+                if (!_bMeterDataPending)
                 {
-                    m_bMeterDataPending = true;
-                    bool triggerChanged = meterData.TriggerState != m_LastTriggerState;
-                    m_LastTriggerState = meterData.TriggerState;
+                    _bMeterDataPending = true;
+                    bool triggerChanged = meterData.TriggerState != _LastTriggerState;
+                    _LastTriggerState = meterData.TriggerState;
                     _App.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        m_bMeterDataPending = false;
+                        _bMeterDataPending = false;
                         if (triggerChanged)
                         {
                             TriggerStateChanged?.Invoke(this, meterData.TriggerState == true);
@@ -318,16 +319,16 @@ namespace PMM2.WPF.Controllers
             switch (configurationType)
             {
                 case PmmConfigurationType.System:
-                    MapSystemConfig(settings, m_Pmm.m_Cfg);
+                    MapSystemConfig(settings, _Pmm.m_Cfg);
                     break;
                 case PmmConfigurationType.BinaryInput:
-                    MapBinaryInputConfig(settings, m_Pmm.m_Cfg);
+                    MapBinaryInputConfig(settings, _Pmm.m_Cfg);
                     break;
                 case PmmConfigurationType.Channel:
-                    MapChannelConfig(settings, m_Pmm.m_Cfg);
+                    MapChannelConfig(settings, _Pmm.m_Cfg);
                     break;
                 case PmmConfigurationType.Timer:
-                    MapTimerConfig(settings, m_Pmm.m_Cfg);
+                    MapTimerConfig(settings, _Pmm.m_Cfg);
                     break;
             }
             SendConfig();
@@ -348,15 +349,15 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public void UpdatePmmClassConfigs()
         {
-            if (m_Pmm == null)
+            if (_Pmm == null)
             {
                 return;
             }
             MeterConfigSettings settings = _App.CommonCollections.ConfigSettings;
-            MapSystemConfig(settings, m_Pmm.m_Cfg);
-            MapChannelConfig(settings, m_Pmm.m_Cfg);
-            MapBinaryInputConfig(settings, m_Pmm.m_Cfg);
-            MapTimerConfig(settings, m_Pmm.m_Cfg);
+            MapSystemConfig(settings, _Pmm.m_Cfg);
+            MapChannelConfig(settings, _Pmm.m_Cfg);
+            MapBinaryInputConfig(settings, _Pmm.m_Cfg);
+            MapTimerConfig(settings, _Pmm.m_Cfg);
         }
 
         /// <summary>
@@ -366,9 +367,9 @@ namespace PMM2.WPF.Controllers
         public MeterConfigSettings GetConfigValuesFromUnit()
         {
             MeterConfigSettings settings = new MeterConfigSettings(_App);
-            if (m_Pmm != null)
+            if (_Pmm != null)
             {
-                CopyConfigToSettings(m_Pmm.m_Cfg, settings);
+                CopyConfigToSettings(_Pmm.m_Cfg, settings);
             }
             return settings;
         }
@@ -380,18 +381,18 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         public bool GetConfigsDefault(MeterConfigSettings settings)
         {
-            if (!IsConnected || !m_bConfigSent)
+            if (!IsConnected || !_bConfigSent)
             {
                 return false;
             }
-            CopyConfigToSettings(m_Pmm.m_Cfg, settings);
+            CopyConfigToSettings(_Pmm.m_Cfg, settings);
             return true;
         }
 
         private void SendConfig()
         {
-            m_Pmm.SendConfig();
-            m_bConfigSent = true;
+            _Pmm.SendConfig();
+            _bConfigSent = true;
             foreach (ChannelConfigItem item in _App.CommonCollections.ConfigSettings.ChannelConfig.VoltageChannelItems.Concat(_App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelItems))
             {
                 item.NeedsUpdate = false;
@@ -554,59 +555,60 @@ namespace PMM2.WPF.Controllers
         #region Recording and snapshots
         /// <summary>
         /// Records a row every periodSec seconds for maxTimeSec seconds into the file in the
-        /// recordings folder, which CheckFileAnHeader picks.
+        /// recordings folder, which OpenFile picks.
         /// </summary>
         public void StartRecording(SelectedHarmoicsData harmonics, string fileName, double periodSec, double maxTimeSec)
         {
-            if (m_bIsRecording)
+            if (_bIsRecording)
             {
                 return;
             }
-            m_RecordingFileName = CheckFileAnHeader(fileName, ConstantsCollection.RecordingsFileFolder, harmonics).Item2;
-            m_RecordingHarmonics = harmonics;
-            m_RecordingRowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.RecordingsFileFolder), m_RecordingFileName));
-            m_RecordingPeriod = TimeSpan.FromSeconds(periodSec);
-            m_NextRecordingTime = DateTime.Now;
-            m_RecordingEnd = m_NextRecordingTime.AddSeconds(maxTimeSec);
-            m_bIsRecording = true;
-            LogHelper.LogInfo("MeterReadingService: recording into " + m_RecordingFileName + " every " + periodSec + " s for " + maxTimeSec + " s.");
+            _RecordingFileName = OpenFile(fileName, ConstantsCollection.RecordingsFileFolder, harmonics);
+            _RecordingFileCount = 1;
+            _RecordingHarmonics = harmonics;
+            _RecordingRowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.RecordingsFileFolder), _RecordingFileName));
+            _RecordingPeriod = TimeSpan.FromSeconds(periodSec);
+            _NextRecordingTime = DateTime.Now;
+            _RecordingEnd = _NextRecordingTime.AddSeconds(maxTimeSec);
+            _bIsRecording = true;
+            LogHelper.LogInfo("MeterReadingService: recording into " + _RecordingFileName + " every " + periodSec + " s for " + maxTimeSec + " s.");
             RecordingStateChanged?.Invoke(this, true);
         }
 
         public void StopRecording()
         {
-            if (!m_bIsRecording)
+            if (!_bIsRecording)
             {
                 return;
             }
-            m_bIsRecording = false;
-            LogHelper.LogInfo("MeterReadingService: recording into " + m_RecordingFileName + " stopped.");
+            _bIsRecording = false;
+            LogHelper.LogInfo("MeterReadingService: recording into " + _RecordingFileName + " stopped.");
             RecordingStateChanged?.Invoke(this, false);
         }
 
         public void AddToScheduledList(SelectedHarmoicsData harmonics, string fileName, double interval, double maxTime, DateTime startTime)
         {
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                m_ScheduledEvents.Add(new ScheduledEvents(harmonics, fileName, interval, maxTime, startTime));
+                _ScheduledEvents.Add(new ScheduledEvents(harmonics, fileName, interval, maxTime, startTime));
             }
             ChangingRecordingList?.Invoke(this, false);
         }
 
         public void RemoveFromScheduledList(ScheduledEvents scheduledEvent)
         {
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                m_ScheduledEvents.Remove(scheduledEvent);
+                _ScheduledEvents.Remove(scheduledEvent);
             }
             ChangingRecordingList?.Invoke(this, true);
         }
 
         public List<ScheduledEvents> GetScheduledList()
         {
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                return m_ScheduledEvents.ToList();
+                return _ScheduledEvents.ToList();
             }
         }
 
@@ -616,15 +618,15 @@ namespace PMM2.WPF.Controllers
         /// </summary>
         private void CheckRecordingTimes()
         {
-            if (m_bIsRecording && DateTime.Now >= m_RecordingEnd)
+            if (_bIsRecording && DateTime.Now >= _RecordingEnd)
             {
                 StopRecording();
             }
             ScheduledEvents dueEvent;
-            lock (m_ScheduledEvents)
+            lock (_ScheduledEvents)
             {
-                dueEvent = m_bIsRecording ? null : m_ScheduledEvents.FirstOrDefault(scheduledEvent => scheduledEvent.StartTime <= DateTime.Now);
-                m_ScheduledEvents.Remove(dueEvent);
+                dueEvent = _bIsRecording ? null : _ScheduledEvents.FirstOrDefault(scheduledEvent => scheduledEvent.StartTime <= DateTime.Now);
+                _ScheduledEvents.Remove(dueEvent);
             }
             if (dueEvent != null)
             {
@@ -641,30 +643,57 @@ namespace PMM2.WPF.Controllers
         }
 
         /// <summary>
-        /// Makes sure the CSV file in the folder carries the header of this harmonics choice:
-        /// a missing file is created with it; an existing file with another header gives way to
-        /// the next name in its series. Item1 is true when the file is new, Item2 is its name.
+        /// The CSV file in the folder that rows of this harmonics choice go to: a missing file or
+        /// one with their header keeps the name; one with another header gives way to the next
+        /// name in its series. Item1 is true when that file does not exist yet, Item2 is its name.
+        /// Nothing is written here.
         /// </summary>
         public Tuple<bool, string> CheckFileAnHeader(string fileName, string folder, SelectedHarmoicsData harmonics)
         {
-            string header = MeterDataCsv.Header(harmonics);
             string folderPath = _App.Storage.GetPmmStoragePath(folder);
             string name = Path.GetFileName(fileName);
-            if (File.Exists(Path.Combine(folderPath, name)) && !MeterDataCsv.HeaderMatches(Path.Combine(folderPath, name), header))
+            if (File.Exists(Path.Combine(folderPath, name)) && !MeterDataCsv.HeaderMatches(Path.Combine(folderPath, name), MeterDataCsv.Header(harmonics)))
             {
                 name = FileHelper.GetNextFileNameInSeries(name, folder);
             }
-            if (File.Exists(Path.Combine(folderPath, name)))
+            return Tuple.Create(!File.Exists(Path.Combine(folderPath, name)), name);
+        }
+
+        /// <summary>
+        /// The file CheckFileAnHeader picks, with the header written into it when it is new.
+        /// </summary>
+        private string OpenFile(string fileName, string folder, SelectedHarmoicsData harmonics)
+        {
+            Tuple<bool, string> file = CheckFileAnHeader(fileName, folder, harmonics);
+            if (file.Item1)
             {
-                return Tuple.Create(false, name);
+                _App.Storage.CreateFolderOnDevice(folder);
+                AppendLine(folder, file.Item2, MeterDataCsv.Header(harmonics));
             }
-            _App.Storage.CreateFolderOnDevice(folder);
-            string error = _App.Storage.AppendToFile(folder, name, header + "\n");
-            if (!string.IsNullOrEmpty(error))
+            return file.Item2;
+        }
+
+        /// <summary>
+        /// Appends the row to the recording's file. A file past RecordingMaxFileSize bytes gives
+        /// way to the next file of its series, and the recording stops when the
+        /// RecordingMaxNumberOfFiles-th file is past it.
+        /// </summary>
+        private void RecordRow(DateTime time, MeterData meterData)
+        {
+            string folder = ConstantsCollection.RecordingsFileFolder;
+            FileInfo file = new FileInfo(Path.Combine(_App.Storage.GetPmmStoragePath(folder), _RecordingFileName));
+            if (file.Exists && file.Length > Properties.Settings.Default.RecordingMaxFileSize)
             {
-                LogHelper.LogError("MeterReadingService: could not create " + name + ": " + error);
+                if (_RecordingFileCount >= Properties.Settings.Default.RecordingMaxNumberOfFiles)
+                {
+                    StopRecording();
+                    return;
+                }
+                _RecordingFileCount++;
+                _RecordingFileName = OpenFile(FileHelper.GetNextFileNameInSeries(_RecordingFileName, folder), folder, _RecordingHarmonics);
+                _RecordingRowNumber = 0;
             }
-            return Tuple.Create(true, name);
+            AppendLine(folder, _RecordingFileName, MeterDataCsv.Row(++_RecordingRowNumber, time, meterData, _RecordingHarmonics));
         }
 
         /// <summary>
@@ -678,21 +707,22 @@ namespace PMM2.WPF.Controllers
             if (IsConnected)
             {
                 TaskCompletionSource<MeterData> request = new TaskCompletionSource<MeterData>(TaskCreationOptions.RunContinuationsAsynchronously);
-                m_bSnapshotHarmonics = MeterDataCsv.WantsHarmonics(harmonics);
-                m_SnapshotRequest = request;
+                _bSnapshotHarmonics = MeterDataCsv.WantsHarmonics(harmonics);
+                _SnapshotRequest = request;
                 if (await Task.WhenAny(request.Task, Task.Delay(SnapshotTimeoutMs)) == request.Task && request.Task.Status == TaskStatus.RanToCompletion)
                 {
+                    OpenFile(name, ConstantsCollection.SnapshotsFileFolder, harmonics);
                     int rowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.SnapshotsFileFolder), name)) + 1;
-                    written = AppendRow(ConstantsCollection.SnapshotsFileFolder, name, rowNumber, DateTime.Now, request.Task.Result, harmonics);
+                    written = AppendLine(ConstantsCollection.SnapshotsFileFolder, name, MeterDataCsv.Row(rowNumber, DateTime.Now, request.Task.Result, harmonics));
                 }
-                m_SnapshotRequest = null;
+                _SnapshotRequest = null;
             }
             return Tuple.Create(written, name);
         }
 
-        private bool AppendRow(string folder, string fileName, int rowNumber, DateTime time, MeterData meterData, SelectedHarmoicsData harmonics)
+        private bool AppendLine(string folder, string fileName, string line)
         {
-            string error = _App.Storage.AppendToFile(folder, fileName, MeterDataCsv.Row(rowNumber, time, meterData, harmonics) + "\n");
+            string error = _App.Storage.AppendToFile(folder, fileName, line + "\n");
             if (!string.IsNullOrEmpty(error))
             {
                 LogHelper.LogError("MeterReadingService: could not write to " + fileName + ": " + error);
