@@ -199,7 +199,7 @@ namespace PelneRix
 
         /// <summary>
         /// The field's picker list "Form" becomes the possible forms; a new value that names a form
-        /// file loads that form.
+        /// file loads that form, and one that can't be a path loads nothing.
         /// </summary>
         protected void AttachFormToLoad(Control control)
         {
@@ -220,7 +220,7 @@ namespace PelneRix
                 box.TextChanged += (s, e) =>
                 {
                     string formName = box.Text.Trim();
-                    if (formName != "" && formName != m_FormName && File.Exists(Path.Combine(m_FormDirectory, formName + FormExtension)))
+                    if (formName != "" && formName != m_FormName && formName.IndexOfAny(Path.GetInvalidPathChars()) < 0 && File.Exists(Path.Combine(m_FormDirectory, formName + FormExtension)))
                         Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => LoadForm(formName)));
                 };
             }

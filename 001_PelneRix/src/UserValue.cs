@@ -300,10 +300,10 @@ namespace PelneRix
 
 						if (Command == "DEFAULT")
 						{
-							// The setter shows the default in the control; text is kept as typed,
-							// and only a CheckBox maps "true"/"false" to "1"/"0", so Clear restores
-							// the same state.
-							DefaultValue = str.Substring(7);
+							// The setter shows the default in the control; offset 8 skips "DEFAULT"
+							// plus one space and the rest is kept as typed; only a CheckBox maps
+							// "true"/"false" to "1"/"0", so Clear restores the same state.
+							DefaultValue = str.Substring(8);
 							if (control is CheckBox)
 							{
 								DefaultValue = DefaultValue.ToLower().Trim();
@@ -921,8 +921,7 @@ namespace PelneRix
                     }
                     else
                     {
-                        var.Value.Replace(',', 'æ');
-                        retVal = retVal + var.Value + "\n";
+                        retVal = retVal + var.Value.Replace(',', 'æ') + "\n";
                     }
                 }
 			}

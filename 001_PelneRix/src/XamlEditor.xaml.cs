@@ -83,13 +83,15 @@ namespace PelneRix
         }
 
         /// <summary>
-        /// Refreshes the title because Save As may have changed FileName.
+        /// Refreshes the title because Save As may have changed FileName; the saved text is the
+        /// unchanged state.
         /// </summary>
         protected void MySaveFile()
         {
             SaveFile(FileName);
             mg.RegistryWriteStr(RegKey.XAML_FILE, FileName);
             UpdateTitle();
+            bDirty = false;
         }
 
         /// <summary>
@@ -129,17 +131,26 @@ namespace PelneRix
         /// </summary>
         private void OnSaveAs(object sender, RoutedEventArgs e)
         {
-            SaveFileDialog dlg = new SaveFileDialog();
-            dlg.Title = PelneRix.Properties.Resources.SaveAsTitle;
-            dlg.DefaultExt = "xaml";
-            dlg.InitialDirectory = new FileInfo(FileName).Directory.FullName;
-            dlg.FileName = new FileInfo(FileName).Name;
+            SaveFileDialog dlg = NewSaveAsDialog();
             bool? result = dlg.ShowDialog();
             if (result == true)
             {
                 FileName = dlg.FileName;
                 MySaveFile();
             }
+        }
+
+        /// <summary>
+        /// The file dialog Save As and New ask with.
+        /// </summary>
+        private SaveFileDialog NewSaveAsDialog()
+        {
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.Title = PelneRix.Properties.Resources.SaveAsTitle;
+            dlg.DefaultExt = "xaml";
+            dlg.InitialDirectory = new FileInfo(FileName).Directory.FullName;
+            dlg.FileName = new FileInfo(FileName).Name;
+            return dlg;
         }
 
         /// <summary>
@@ -170,9 +181,21 @@ namespace PelneRix
             MySaveFile();
         }
 
+        /// <summary>
+        /// Asks for the new file's name; on OK offers to save an edited document first, as closing
+        /// does, then starts an empty, unchanged document under that name. Cancelling changes nothing.
+        /// </summary>
         private void OnNew(object sender, RoutedEventArgs e)
         {
-
+            SaveFileDialog dlg = NewSaveAsDialog();
+            if (dlg.ShowDialog() != true)
+                return;
+            if (bDirty && mg.Message(PelneRix.Properties.Resources.SaveXamlPrompt, true))
+                MySaveFile();
+            this.ScriptControl.Text = "";
+            FileName = dlg.FileName;
+            UpdateTitle();
+            bDirty = false;
         }
     }
 }

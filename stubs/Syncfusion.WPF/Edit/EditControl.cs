@@ -40,11 +40,12 @@ namespace Syncfusion.Windows.Edit
                 new PropertyMetadata(string.Empty, OnTextPropertyChanged));
 
         /// <summary>
-        /// The whole document, line breaks as they were in the file.
+        /// The whole document, line breaks as they were in the file; setting it replaces the document.
         /// </summary>
         public string Text
         {
             get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
         }
 
         /// <summary>
