@@ -103,6 +103,7 @@ namespace PMM2.WPF.Classes
 			{
 				_IsEnabled = value;
 				NotifyPropertyChanged("IsEnabled");
+				NotifyPropertyChanged("IsEnabledRange");
 
 				// The field is set before EnableChannel or DisableChannel runs, because the
 				// binding getters check IsEnabled and return "" or null while the channel is off.

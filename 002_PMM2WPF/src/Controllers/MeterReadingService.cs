@@ -565,7 +565,9 @@ namespace PMM2.WPF.Controllers
             }
             _RecordingFileName = OpenFile(fileName, ConstantsCollection.RecordingsFileFolder, harmonics);
             _RecordingFileCount = 1;
-            _RecordingHarmonics = harmonics;
+            // A copy, as a scheduled entry keeps, so edits in the popup during the recording
+            // leave its rows matching its header.
+            _RecordingHarmonics = new ScheduledEvents(harmonics, fileName, periodSec, maxTimeSec, DateTime.Now).ChosenHarmonicsData;
             _RecordingRowNumber = MeterDataCsv.RowCount(Path.Combine(_App.Storage.GetPmmStoragePath(ConstantsCollection.RecordingsFileFolder), _RecordingFileName));
             _RecordingPeriod = TimeSpan.FromSeconds(periodSec);
             _NextRecordingTime = DateTime.Now;

@@ -572,9 +572,12 @@ namespace PMM2.WPF.Views.Meter
                 string filePath = GetEmbeddedFileAndWriteOut(simWriteFolder, fileName);
                 Process p1 = new Process();
                 p1.StartInfo.FileName = filePath;
+                // Once the stand-in exits, searches go to broadcast again.
+                p1.EnableRaisingEvents = true;
+                p1.Exited += (exitSender, exitArgs) => g.m_BroadcastAddress = System.Net.IPAddress.Broadcast;
                 p1.Start();
                 // The stand-in answers on 127.0.0.1 only, which a broadcast does not reach: the
-                // searches go to this machine from now on.
+                // searches go to this machine until it exits.
                 g.m_BroadcastAddress = System.Net.IPAddress.Loopback;
                 // Gives the simulator 600 ms to start before the refresh broadcasts. The refresh
                 // runs even when the folder is missing.

@@ -71,12 +71,12 @@ namespace PMM2.WPF.Views.Popups
             Owner = owner;
             this.Height = owner.ActualHeight > 350 ? owner.ActualHeight : 350;
             this.Width = owner.ActualWidth;
-            this.DataContext = this;
             _SelectedTime = DateTime.Now.AddHours(1);
             _Hour = _SelectedTime.Hour;
             _Minute = _SelectedTime.Minute;
             _Second = 0;
             HourFormatIs24 = string.IsNullOrWhiteSpace(_SelectedTime.ToString("tt"));
+            this.DataContext = this;
             StartTimeDatePicker.DisplayDateStart = DateTime.Now;
             StartTimeDatePicker.SelectedDate = _SelectedTime.Date;
             if (HourFormatIs24)
