@@ -160,6 +160,15 @@ namespace PelneRix
         protected override void OnClosing(CancelEventArgs e)
         {
             String currentText = this.ScriptControl.Text;
+            OfferToSave();
+            base.OnClosing(e);
+        }
+
+        /// <summary>
+        /// After an edit, asks whether to save and saves on yes.
+        /// </summary>
+        protected void OfferToSave()
+        {
             if (bDirty)
             {
                 if (mg.Message(PelneRix.Properties.Resources.SaveXamlPrompt, true))
@@ -167,7 +176,6 @@ namespace PelneRix
                     MySaveFile();
                 }
             }
-            base.OnClosing(e);
         }
 
         // Text changed
@@ -190,8 +198,7 @@ namespace PelneRix
             SaveFileDialog dlg = NewSaveAsDialog();
             if (dlg.ShowDialog() != true)
                 return;
-            if (bDirty && mg.Message(PelneRix.Properties.Resources.SaveXamlPrompt, true))
-                MySaveFile();
+            OfferToSave();
             this.ScriptControl.Text = "";
             FileName = dlg.FileName;
             UpdateTitle();
