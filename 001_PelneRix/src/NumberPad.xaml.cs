@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -148,6 +149,8 @@ namespace PelneRix
 						string[] substrwhole = substrs[0].Split('.');
 						whole = double.Parse(substrwhole[0]);
 						num = double.Parse(substrwhole[1]);
+						if (substrwhole[0].TrimStart().StartsWith("-"))
+							num = -num;
 					}
 					else
 						num = int.Parse(substrs[0]);
@@ -196,7 +199,8 @@ namespace PelneRix
 		public double GetResultAsDouble()
 		{
 			double res = 0.0;
-			return double.TryParse(ResultValue, out res) ? res : 0.0;
+			return double.TryParse(ResultValue, NumberStyles.Float, CultureInfo.InvariantCulture, out res)
+				|| double.TryParse(ResultValue, out res) ? res : 0.0;
 		}
 	}
 }
