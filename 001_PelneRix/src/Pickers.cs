@@ -436,7 +436,7 @@ namespace PelneRix
             if (_UdpDeviceBroadcastListener.IsBusy|| !_CommSemaphore.WaitOne(0))
                 return false;
 
-            _DetectedDevices.Clear();
+            _DetectedDevices = new List<DallenoDeviceInfo>();
             if (broadcastAddress == null)
                 broadcastAddress = IPAddress.Broadcast;
             try
@@ -454,11 +454,13 @@ namespace PelneRix
             catch (SocketException se)
             {
                 string message = se.Message;
+                IsDetectDevicesRunning = false;
                 mg.Log("DetectDevices(): Socket exception occurred while setting up broadcast for devices." + se.ToString());
 
             }
             catch (Exception e)
             {
+                IsDetectDevicesRunning = false;
                 mg.Log("DetectDevices(): Error occurred while setting up broadcast for devices. " + e.ToString());
             }
             _CommSemaphore.Release();
