@@ -293,7 +293,7 @@ namespace PelneRix
                     string[] tags = line.Split(new char[] { ',' });
                     if (tags.Length == 2)
                     {
-                        TagMapRecord rec = FindTag(tags[0]);
+                        TagMapRecord rec = this.FirstOrDefault(x => string.Equals(x.m_DefaultName, tags[0], StringComparison.CurrentCultureIgnoreCase));
                         if (rec != null)
                         {
                             rec.m_AlternateName = tags[1];
@@ -349,7 +349,7 @@ namespace PelneRix
                     if (parts.Length == 2)
                     {
                         string tag = parts[0];
-                        TagMapRecord rec = FindTag(tag);
+                        TagMapRecord rec = this.FirstOrDefault(x => string.Equals(x.m_DefaultName, tag, StringComparison.CurrentCultureIgnoreCase));
                         if (rec != null)
                         {
                             rec.m_AlternateName = parts[1];

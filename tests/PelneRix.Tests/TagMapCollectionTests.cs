@@ -60,6 +60,10 @@ namespace PelneRix.Tests
             // Records left out of the list lose their old alternate names.
             Assert.Null(m_Map.FindTag("I"));
             Assert.Equal("", m_Map[1].Name);
+
+            // Loading again while the alternate names are in use still matches the default names.
+            m_Map.LoadFromPdbVar("Amps,Current");
+            Assert.Same(m_Map[1], m_Map.FindTag("current"));
         }
     }
 }
