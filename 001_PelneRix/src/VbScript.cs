@@ -34,6 +34,7 @@ namespace PelneRix
             }
             catch 
             {
+                if (scriptObj == null) { mg.Message(PelneRix.Properties.Resources.ScriptError); return; }
                 string ln = "";
                 string[] s = code.Split('\n');
                 int line = scriptObj.Error.line;
@@ -66,6 +67,7 @@ namespace PelneRix
             catch
             {
                 if (code == null) { mg.Message ("No code to run "); return; }
+                if (scriptObj == null) { return; }
                 string ln = "";
                 string[] c = code.Split('\n');
                 int line = scriptObj.Error.line;
@@ -99,6 +101,7 @@ namespace PelneRix
             }
             catch 
             {
+                if (scriptObj == null) { return "err"; }
                 res = scriptObj.Error.Description;
                 // Any evaluation failure returns the literal "err" instead of throwing.
                 res = "err";
@@ -139,6 +142,7 @@ namespace PelneRix
             }
             catch 
             {
+                if (scriptObj == null) { return; }
                 string ln = "";
                 string[] s = code.Split('\n');
                 int line = scriptObj.Error.line;
@@ -184,6 +188,7 @@ namespace PelneRix
             }
             catch
             {
+                if (scriptObj == null) { return; }
                 string ln = "";
                 string[] s = code.Split('\n');
                 int line = scriptObj.Error.line;
