@@ -116,7 +116,7 @@ namespace PMM2.WPF.Classes.Helpers
                         Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess ? @"Sysnative\powercfg.exe" : @"System32\powercfg.exe");
 
                     Process process = new Process() { StartInfo = { FileName = powerCfgPath,
-                        Arguments = string.Format("/change -monitor-timeout-ac {0}", timeInMinutes) } };
+                        Arguments = string.Format("/change -monitor-timeout-{0} {1}", pluggedIn ? "ac" : "dc", timeInMinutes) } };
                     process.Start();
                     process.WaitForExit();
                     process.Dispose();
