@@ -42,6 +42,7 @@ namespace PMM2.WPF.Classes.Helpers
 
             var seriesFileName = (Application.Current as App).Storage.GetExternalStorageFiles(folderName)  //jede Datei im Ordner
                                                 .Where(file => file.Name.StartsWith(coreFileName) &&        //behalte nur die Dateien die mit "coreFileName" starten
+                                                        GetFileNameWithoutExtension(file.Name).Skip(coreFileName.Length).All(c => c >= '0' && c <= '9') &&    //nur Ziffern nach "coreFileName"
                                                         (string.IsNullOrEmpty(fileExtension) ||      //und mit "fileExtension" enden
                                                          file.Name.EndsWith(fileExtension))
                                                  ).OrderByDescending(file => file.Name.Length)          //längere Nummern zuerst, so dass "AA10" vor "AA9" steht
