@@ -47,6 +47,15 @@ namespace PMM2.WPF.Classes.Helpers
             }
         }
 
+        protected override void ClearItems()
+        {
+            foreach (T item in this)
+            {
+                item.PropertyChanged -= ItemPropertyChanged;
+            }
+            base.ClearItems();
+        }
+
         void ItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Old and new item are the same object at its current index. An item added twice is
