@@ -74,10 +74,11 @@ namespace PMM2.WPF.Classes.Helpers
                         {
                             try
                             {
-                                var testPath = Path.Combine(drive.RootDirectory.FullName, "Test.txt");
+                                var testPath = Path.Combine(drive.RootDirectory.FullName, "Test_" + Path.GetRandomFileName());
                                 // A read-only or unready drive throws here, and the catch moves on
                                 // to the next drive.
-                                File.WriteAllText(testPath, "Test file for USB Manager.");
+                                using (var writer = new StreamWriter(new FileStream(testPath, FileMode.CreateNew)))
+                                    writer.Write("Test file for USB Manager.");
 
                                 if (File.Exists(testPath))
                                 {
