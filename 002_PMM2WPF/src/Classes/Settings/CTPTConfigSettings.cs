@@ -51,6 +51,7 @@ namespace PMM2.WPF.Classes.Settings
             {
                 _IsPrimaryEnabled = value;
                 NotifyPropertyChanged("IsPrimaryEnabled");
+                NotifyPropertyChanged("IsSecondaryEnabled");
             }
         }
         /// <summary>
