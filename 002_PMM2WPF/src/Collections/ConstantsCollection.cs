@@ -30,7 +30,7 @@ namespace PMM2.WPF.Collections
 		public static readonly string DefaultChannel4Label = @"N";
 
 		public static readonly string LocalCacheDir = @"FileSystem.CacheDirectory";
-		public static readonly string LocalCacheInstrumentDir = @"{LocalCacheDir}/Instruments";
+		public static readonly string LocalCacheInstrumentDir = $@"{LocalCacheDir}/Instruments";
 		public static readonly string InstrumentDirPrefix = "PMM2_";
 
 		public static readonly string LocalLogDir = "Logs";
