@@ -161,7 +161,7 @@ namespace PMM2.WPF.MeterDataModel
                 // further channel keeps its raw phase.
                 if (pmmData.IsPhaseToPhaseMode() && channelIndex < 3)
                 {
-                    this.CurrentChannelData[channelIndex].PhaseAngle = pmmData.Phase0to360(PmmDriver.g.m_Pmm.m_IVectors[channelIndex].m_Phase - pmmData.m_Cfg.m_RefLLoffsetPhase);
+                    this.CurrentChannelData[channelIndex].PhaseAngle = pmmData.Phase0to360(pmmData.m_IVectors[channelIndex].m_Phase - pmmData.m_Cfg.m_RefLLoffsetPhase);
                 }
                 else
                 {
