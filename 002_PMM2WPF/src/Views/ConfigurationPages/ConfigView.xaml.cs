@@ -115,6 +115,7 @@ namespace PMM2.WPF.Views.ConfigurationPages
             else
             {
                 this.ConfigButtonGrid.Visibility = Visibility.Visible;
+                this.BackButton.Visibility = Visibility.Visible;
                 // Toggle buttons do not uncheck each other, so all are cleared first and only the
                 // active section's button ends up checked.
                 this._ConfigButtons.Keys.ToList().ForEach(tb =>
