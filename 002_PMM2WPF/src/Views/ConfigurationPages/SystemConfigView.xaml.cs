@@ -472,14 +472,14 @@ namespace PMM2.WPF.Views.ConfigurationPages
 
         /// <summary>
         /// An entry of 250 is stored as 250 * 1,000,000 = 250,000,000 bytes and saved immediately.
-        /// A red background marks text that is not a whole number of at least 1. The stored value
-        /// then keeps its last valid entry.
+        /// A red background marks text that is not a whole number of at least 1, or one too large
+        /// to store in bytes. The stored value then keeps its last valid entry.
         /// </summary>
         private void MaxFileSize_TextChanged(object sender, TextChangedEventArgs e)
         {
             const Int32 mb = 1000000;
 
-            if (Int32.TryParse(MaxFileSizeTextBox.Text, out Int32 maxSize) && maxSize >= 1)
+            if (Int32.TryParse(MaxFileSizeTextBox.Text, out Int32 maxSize) && maxSize >= 1 && maxSize <= Int32.MaxValue / mb)
             {
                 MaxFileSizeTextBox.Background = System.Windows.Media.Brushes.White;
                 Settings.Default.RecordingMaxFileSize = maxSize * mb;
