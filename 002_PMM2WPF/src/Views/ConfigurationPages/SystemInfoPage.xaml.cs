@@ -53,7 +53,8 @@ namespace PMM2.WPF.Views.ConfigurationPages
                 DisplayMessageDlg dModal = new DisplayMessageDlg(_App.MainWindow, $"Firmware is up-to-date.");
                 dModal.Closing += (sender2, e2) =>
                 {
-                    _App.CommonCollections.SystemInfoVM.StartFirmwareUpdateProcess(_App.CommonCollections.PMM2Update.LdrFileStream);
+                    if (_App.CommonCollections.PMM2Update.LdrFileStream != null)
+                        _App.CommonCollections.SystemInfoVM.StartFirmwareUpdateProcess(_App.CommonCollections.PMM2Update.LdrFileStream);
                 };
                 dModal.ShowDialog();
             }
@@ -89,8 +90,13 @@ namespace PMM2.WPF.Views.ConfigurationPages
                 if (usbDrive.DriveType == DriveType.Removable)
                 {
                     // Walks the whole drive recursively.
-                    string[] filesArray = Directory.GetFiles(usbDrive.RootDirectory.FullName, "*.*", SearchOption.AllDirectories);
-                    LookForLanguageFile(fileSearchOperator, filesArray, ref foundLanguageFilesList);
+                    try
+                    {
+                        string[] filesArray = Directory.GetFiles(usbDrive.RootDirectory.FullName, "*.*", SearchOption.AllDirectories);
+                        LookForLanguageFile(fileSearchOperator, filesArray, ref foundLanguageFilesList);
+                    }
+                    catch (IOException) { }
+                    catch (UnauthorizedAccessException) { }
                 }
             }
 
