@@ -279,18 +279,30 @@ namespace PMM2.WPF.Views.Meter
         private void DiscoverDevices()
         {
             // Polls every 25 ms on the calling thread until the previous search finishes. On the
-            // UI thread this freezes the window in the meantime.
+            // UI thread pending dispatcher work is processed between polls.
             while (_DeviceDetecter.IsDetectDevicesRunning)
             {
                 Thread.Sleep(25);
+                PumpDispatcherIfOnUiThread();
             }
 
-            _DeviceUpdateSemaphore.Wait();
+            while (!_DeviceUpdateSemaphore.Wait(25))
+            {
+                PumpDispatcherIfOnUiThread();
+            }
             // Cleared inside the lock before the search starts, so only the completion of this run
             // sets it again.
             _DiscoverDevicesCompleted = false;
             _DeviceDetecter.SafeDetectDevices();
             _DeviceUpdateSemaphore.Release();
+        }
+
+        private void PumpDispatcherIfOnUiThread()
+        {
+            if (Dispatcher.CheckAccess())
+            {
+                Dispatcher.Invoke(new Action(() => { }), DispatcherPriority.Background);
+            }
         }
 
         private void DeviceSelectedButton_Click(object sender, RoutedEventArgs e)
