@@ -552,10 +552,10 @@ namespace PMM2.WPF.Views.Meter
                                    
                                     int prevNdx = i - 1;
 
-                                    // First() throws when that channel had no amplitude and its
-                                    // tip collection stayed empty. The catch logs it and the rest
-                                    // of the frame is skipped.
-                                    NotifyPolarPoint phasePoint = _VoltageEndPointData[phaseNdx].Collection.First();
+                                    // When that channel had no amplitude its tip collection stayed
+                                    // empty, and no link is drawn for it.
+                                    NotifyPolarPoint phasePoint = _VoltageEndPointData[phaseNdx].Collection.FirstOrDefault();
+                                    if (phasePoint == null) { break; }
                                     _VoltageData[prevNdx].Collection.Add(new NotifyPolarPoint(phasePoint.Phase, phasePoint.Magnitude,
                                                                                         false, _PhaseAxis.IsInversed, GetPhaseAxisOffset()));
 
@@ -603,9 +603,14 @@ namespace PMM2.WPF.Views.Meter
                             double magnitudeScale,
                             ChannelVector channelVector)
         {
-            // A channel without an amplitude draws nothing and adds no display reading. UpdateData
-            // has already cleared its collections, so it disappears for that frame.
-            if (channelVector.Amplitude == null) { return; } 
+            // A channel without an amplitude draws nothing and adds a zero display reading to keep
+            // channel positions. UpdateData has already cleared its collections, so it disappears
+            // for that frame.
+            if (channelVector.Amplitude == null)
+            {
+                (isVoltage ? _VoltageDisplayList : _CurrentDisplayList).Add(0);
+                return;
+            }
 
             double scaledMag = magnitudeScale * (double)channelVector.Amplitude;
 
@@ -615,8 +620,8 @@ namespace PMM2.WPF.Views.Meter
                 _ConfigSettings.PhaseConfig.Convention,
                 (double)channelVector.PhaseAngle);
 
-            // Readings are added in channel order, skipping channels without an amplitude. The tip
-            // label handler indexes these lists by channel position.
+            // Readings are added in channel order, one per channel. The tip label handler indexes
+            // these lists by channel position.
             if (isVoltage) //save off for annotation row display
                 _VoltageDisplayList.Add((double)channelVector.Amplitude);
             else
