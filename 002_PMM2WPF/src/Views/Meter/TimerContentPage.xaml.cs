@@ -269,11 +269,13 @@ namespace PMM2.WPF.Views.Meter
         //event when the window / control changes size, updated styling to scale text and item container
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
+            if (TimerConfigControl.Items.Count == 0) { return; }
+
             Style itemContainerStyle = new Style();
             // Each row gets an equal share of the grid height less 10 px of spacing, e.g. 400 px
             // over 8 timers gives 40 px per row. The style is rebuilt on every resize, so the rows
             // follow the window size.
-            itemContainerStyle.Setters.Add(new Setter(Button.HeightProperty, (TimerConfigGrid.ActualHeight / TimerConfigControl.Items.Count) - 10));
+            itemContainerStyle.Setters.Add(new Setter(Button.HeightProperty, Math.Max(0, (TimerConfigGrid.ActualHeight / TimerConfigControl.Items.Count) - 10)));
 
             TimerConfigControl.ItemContainerStyle = itemContainerStyle;
         }
