@@ -35,6 +35,7 @@ namespace PMM2.WPF.Views.Meter.ViewModel
                 {
                     _TextPhaseOverride = value;
                     NotifyPropertyChanged("TextPhaseOverride");
+                    NotifyPropertyChanged("TextPhase");
                 }
             }
         }
@@ -47,6 +48,7 @@ namespace PMM2.WPF.Views.Meter.ViewModel
                 {
                     _PhaseAxisIsInversed = value;
                     NotifyPropertyChanged("PhaseAxisIsInversed");
+                    NotifyPropertyChanged("TextPhase");
                     // TickPhase is derived from this value, so its binding is raised too.
                     NotifyPropertyChanged("TickPhase");
                 }
@@ -61,6 +63,7 @@ namespace PMM2.WPF.Views.Meter.ViewModel
                 {
                     _PhaseAxisOffset = value;
                     NotifyPropertyChanged("PhaseAxisOffset");
+                    NotifyPropertyChanged("TextPhase");
                     NotifyPropertyChanged("TickPhase");
                 }
             }
@@ -74,6 +77,7 @@ namespace PMM2.WPF.Views.Meter.ViewModel
                 {
                     _Phase = value;
                     NotifyPropertyChanged("Phase");
+                    NotifyPropertyChanged("TextPhase");
                     NotifyPropertyChanged("TickPhase");
                }
             }
