@@ -76,7 +76,7 @@ namespace PMM2.WPF.Views.Popups
             // Takes the first removable drive in enumeration order, e.g. root "E:\".
             foreach (DriveInfo d in allDrives)
             {
-                if (d.DriveType == DriveType.Removable)
+                if (d.DriveType == DriveType.Removable && d.IsReady)
                 {
                     InitialDirectory = d.RootDirectory.FullName;
                     break;
