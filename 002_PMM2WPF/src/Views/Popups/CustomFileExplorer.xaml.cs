@@ -71,8 +71,10 @@ namespace PMM2.WPF.Views.Popups {
         
         private void SetPdfViewer(string fullPath) {
             try {
-                // The stream stays open while the viewer shows it and is only closed in
-                // CleanUpResources.
+                // The stream stays open while the viewer shows it and is closed in
+                // CleanUpResources or when another PDF is opened.
+                if (PdfFile != null)
+                    PdfFile.Close();
                 PdfFile = new FileStream(fullPath, FileMode.OpenOrCreate);
                 pdfViewer.ItemSource = (object)PdfFile;
                 ((UIElement)this.pdfViewer).Visibility = Visibility.Visible;
@@ -530,9 +532,16 @@ namespace PMM2.WPF.Views.Popups {
                         // dispatcher also closes the notice dialog. Overwrite is passed as true
                         // because either no file existed or the user chose Replace.
                         Task.Run(() => {
-                            File.Copy(DeviceSelectedFileFullPath, destination, true);
+                            Exception copyEx = null;
+                            try {
+                                File.Copy(DeviceSelectedFileFullPath, destination, true);
+                            } catch (Exception taskEx) {
+                                copyEx = taskEx;
+                            }
                             this.Dispatcher.BeginInvoke(new Action(() => {
                                 SetSourceOfExternalList(ExternalSelectedFolderPath);
+                                if (copyEx != null)
+                                    MessageBox.Show($"Issue copying File{Environment.NewLine}{copyEx}");
                             }), DispatcherPriority.Normal);
                         });
                     }
@@ -561,9 +570,16 @@ namespace PMM2.WPF.Views.Popups {
                             displayMessageDlg = new DisplayMessageDlg(this, AppResources.CustomFileExplorer_PleaseNoRemove);
                             displayMessageDlg.Show();
                             Task.Run(() => {
-                                File.Copy(ExternalSelectedFilePath, destination, true);
+                                Exception copyEx = null;
+                                try {
+                                    File.Copy(ExternalSelectedFilePath, destination, true);
+                                } catch (Exception taskEx) {
+                                    copyEx = taskEx;
+                                }
                                 this.Dispatcher.BeginInvoke(new Action(() => {
                                     SetSourceOfList(CurrentTab);
+                                    if (copyEx != null)
+                                        MessageBox.Show($"Issue copying File{Environment.NewLine}{copyEx}");
                                 }), DispatcherPriority.Normal);
                             });
                         }
@@ -628,6 +644,7 @@ namespace PMM2.WPF.Views.Popups {
         private void Window_Closed(object sender, EventArgs e) {
             // Releases the PDF stream when the window closes.
             CleanUpResources();
+            _App.UsbManager.DeviceChanged -= UpdateExDriveFromWorkerThread;
         }
         
         private void NextRows_Click(object sender, RoutedEventArgs e) {
@@ -652,6 +669,12 @@ namespace PMM2.WPF.Views.Popups {
                 // The tail is read off the UI thread; LocalFile must still refer to the previewed
                 // CSV.
                 Task<string[]> getArray = Task.Run(() => {
+                    int lineCount = 0;
+                    using (StreamReader counter = new StreamReader(LocalFile.FullName)) {
+                        while (counter.ReadLine() != null)
+                            lineCount++;
+                    }
+                    RowToStartWith = Math.Max(lineCount - (RowsToShow - 1), 0);
                     return GetLastOfFile(LocalFile.FullName);
                 });
                 // At the end of the file only Previous and Home are offered.
