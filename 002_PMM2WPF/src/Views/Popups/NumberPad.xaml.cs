@@ -168,6 +168,10 @@ namespace PMM2.WPF.Views.Popups
                         string[] Nums = fractionSplit[0].Split('.');
                         fractionalWholenumber = double.Parse(Nums[0]);
                         numerator = double.Parse(Nums[1]);
+                        if (Nums[0].StartsWith("-"))
+                        {
+                            numerator = -numerator;
+                        }
                     }
                     else
                     {
