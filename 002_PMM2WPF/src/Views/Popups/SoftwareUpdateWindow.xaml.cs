@@ -53,10 +53,10 @@ namespace PMM2.WPF.Views.Popups
                 }
                 else
                 {
-                    var sortedVersions = new SortedList<string, FileVersionInfo>();
-                    sortedVersions.Add(VersionInfo.FileVersion, VersionInfo);
-                    sortedVersions.Add(myVersion, null);
-                    noteVersion = sortedVersions.Values[sortedVersions.Count - 1] == null ? AppResources.SoftwareUpdateWindow_NoteDowngrade : AppResources.SoftwareUpdateWindow_NoteUpgrade;
+                    var myInfo = FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                    var proposedNumeric = new Version(VersionInfo.FileMajorPart, VersionInfo.FileMinorPart, VersionInfo.FileBuildPart, VersionInfo.FilePrivatePart);
+                    var myNumeric = new Version(myInfo.FileMajorPart, myInfo.FileMinorPart, myInfo.FileBuildPart, myInfo.FilePrivatePart);
+                    noteVersion = myNumeric.CompareTo(proposedNumeric) > 0 ? AppResources.SoftwareUpdateWindow_NoteDowngrade : AppResources.SoftwareUpdateWindow_NoteUpgrade;
                 }
             }
 
