@@ -44,6 +44,11 @@ namespace PMM2.WPF.Views.Recordings
             SelectDataFileEvent += CustomFormSelectionPopup_SelectDataFileEvent;
             _App.CommonCollections.MeterController.ChangingRecordingList += RefreshTheSchedualList;
             _App.CommonCollections.MeterController.RecordingStateChanged += MeterController_RecordingStateChanged;
+            this.Closed += (closedSender, closedArgs) =>
+            {
+                _App.CommonCollections.MeterController.ChangingRecordingList -= RefreshTheSchedualList;
+                _App.CommonCollections.MeterController.RecordingStateChanged -= MeterController_RecordingStateChanged;
+            };
             // The label text is built once, when the dialog is created.
             HarmonicsDisabledLabel.Content = $"{AppResources.RecordingConfigPopup_MinimumRecordingIntervalForHarmonicsIs_Label} {ViewModel.MaxIntervalForHarmonics}s";
             RefreshListView();
