@@ -674,7 +674,7 @@ namespace WPFLoader
 
             dSecurity.AddAccessRule(new FileSystemAccessRule(
                 sid,
-                FileSystemRights.FullControl,
+                FileSystemRights.ReadAndExecute,
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                 PropagationFlags.NoPropagateInherit,
                 AccessControlType.Allow));
