@@ -231,7 +231,7 @@ namespace PmmDriver
                     m_FirmwareVer = words[4];
                     m_BootloaderVer = words[5];
                 }
-                else if (words[2] == "Simulator")
+                else if (words.Length >= 4 && words[2] == "Simulator")
                 {
                     m_IsSimulator = true;
                     m_SN = words[2];
@@ -243,6 +243,10 @@ namespace PmmDriver
             else if (m_DeviceType == "BF")
             {
                 // A bootloader string carries only the serial after the type.
+                if (words.Length < 3)
+                {
+                    return false;
+                }
                 m_IsInBFmode = true;
                 m_SN = words[2];
             }
@@ -278,7 +282,7 @@ namespace PmmDriver
                     m_FirmwareVer = words[4];
                     m_BootloaderVer = words[5];
                 }
-                else if (words[2] == "Simulator")
+                else if (words.Length >= 4 && words[2] == "Simulator")
                 {
                     m_IsSimulator = true;
                     m_SN = words[2];
@@ -289,6 +293,10 @@ namespace PmmDriver
             }
             else if (m_DeviceType == "BF")
             {
+                if (words.Length < 3)
+                {
+                    return false;
+                }
                 m_IsInBFmode = true;
                 m_SN = words[2];
             }

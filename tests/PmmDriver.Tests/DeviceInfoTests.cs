@@ -30,6 +30,9 @@ namespace PmmDriver.Tests
             Assert.Equal("127.0.0.1", unknown.IPaddress);
 
             Assert.False(new DeviceInfo("127.0.0.1").IsValid);
+            // Address and type alone: a bootloader record without its serial is invalid.
+            Assert.False(new DeviceInfo("127.0.0.1  --  BF").IsValid);
+            Assert.Equal("PMM", new DeviceInfo("127.0.0.1  --  PMM").DeviceType);
         }
     }
 }
