@@ -88,6 +88,12 @@ namespace PmmDriver
             _Loader.Disconnect();
             _Loader.Connect();
 
+            if (_DeviceDetecter == null)
+            {
+                TriggerUpdateInterrupted();
+                return;
+            }
+
             // Subscribe before StartProgramming begins detection so that no detection result is
             // raised before these handlers are attached.
             _DeviceDetecter.NewDeviceDetected += DeviceDetector_NewDeviceDetected;

@@ -94,5 +94,16 @@ namespace PmmDriver.Tests
                 simulator.Stop();
             }
         }
+
+        [Fact]
+        public void InvalidDeviceInterruptsUpdate()
+        {
+            DeviceInfo device = new DeviceInfo("127.0.0.1  --  XYZ");
+            FirmwareLoader loader = new FirmwareLoader(new BlackfinDownloaderLite(device), device);
+            bool interrupted = false;
+            loader.FirmwareUpdateInterrupted += (sender, e) => interrupted = true;
+            loader.StartFirmwareLoader(new MemoryStream(MakeImage(512)));
+            Assert.True(interrupted);
+        }
     }
 }
