@@ -97,7 +97,7 @@ namespace PmmDriver
                 return false;
             }
 
-            _DetectedDevices.Clear();
+            _DetectedDevices = new List<DeviceInfo>();
             if (broadcastAddress == null)
                 broadcastAddress = g.m_BroadcastAddress;
             try
