@@ -74,7 +74,7 @@ namespace PMM2.WPF.Views.Popups
             {
                 foreach (DriveInfo drive in DriveInfo.GetDrives())
                 {
-                    if (drive.DriveType == DriveType.Removable)
+                    if (drive.DriveType == DriveType.Removable && drive.IsReady)
                     {
                         InitialDirectory = drive.RootDirectory.FullName;
                         var externalStorageFiles = _App.Storage.GetExternalStorageFiles(drive.RootDirectory.FullName);
