@@ -191,7 +191,7 @@ namespace PMM2.WPF.Views.Meter
             // Each row gets an equal share of Border1's height, with one extra share for the
             // column header, minus 40. For example, a height of 700 with 6 channels gives 700 / 7
             // - 40 = 60 per row. With no channels the divisor is still 1.
-            rowGridStyle.Setters.Add(new Setter(HeightProperty, ((Border1.ActualHeight / (ChannelConfigControl.Items.Count + 1))) - 40)); // +1 for Column Header (+40)
+            rowGridStyle.Setters.Add(new Setter(HeightProperty, Math.Max(0, (Border1.ActualHeight / (ChannelConfigControl.Items.Count + 1)) - 40))); // +1 for Column Header (+40)
             ChannelConfigControl.ItemContainerStyle = rowGridStyle;
         }
 
