@@ -311,7 +311,7 @@ namespace PMM2.WPF.Classes
                 string currentUnit = "";                                
                 // Same rule as VoltageUnit, except milliamps start below 0.1 instead of 0.2, so
                 // 0.15 A stays in amps while 0.05 A shows as 50.000.
-                double? max = _ActiveMeterData.CurrentChannelData.Max (voltageReading => voltageReading.Amplitude);
+                double? max = _ActiveMeterData.CurrentChannelData.Max (currentReading => currentReading.Amplitude);
 
                 if (max != null)
                 {
@@ -1006,9 +1006,9 @@ namespace PMM2.WPF.Classes
         /// 1000, e.g. 0.15 with "m" gives 150. Any other prefix, including an empty one, returns
         /// the value unchanged. Current columns use it too.
         /// </summary>
-        private double ApplyUnits(double value, string voltageUnit)
+        private double ApplyUnits(double value, string unitPrefix)
         {
-            switch (voltageUnit)
+            switch (unitPrefix)
             {
                 case "k":
                 {

@@ -43,10 +43,10 @@ namespace PMM2.WPF.PlatformSpecific
                     screenGraph.CopyFromScreen(0, 0, 0, 0, screenshot.Size);
 
                     //Save it in a stream and then return the data byte  []
-                    using (var Stream = new MemoryStream())
+                    using (var stream = new MemoryStream())
                     {
-                        screenshot.Save(Stream, System.Drawing.Imaging.ImageFormat.Png);
-                        ret = Stream.ToArray();
+                        screenshot.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                        ret = stream.ToArray();
                     }
                 }
             }

@@ -249,7 +249,7 @@ namespace PMM2.WPF.PlatformSpecific
         /// </summary>
         public List<DirectoryInfo> GetDirectoriesInPath(string dirPath, List<string> extensionFilters)
         {
-            List<DirectoryInfo> _DirectoryList = new List<DirectoryInfo>();
+            List<DirectoryInfo> directories = new List<DirectoryInfo>();
 
             var dirList = Directory.GetDirectories(GetPmmStoragePath(dirPath));
 
@@ -258,11 +258,11 @@ namespace PMM2.WPF.PlatformSpecific
                 DirectoryInfo di = new DirectoryInfo(dir);
                 if (GetFiles(dir,extensionFilters).Count > 0)
                 {
-                    _DirectoryList.Add(di);
+                    directories.Add(di);
                 }
             }
 
-            return _DirectoryList;
+            return directories;
         }
         #endregion
     }

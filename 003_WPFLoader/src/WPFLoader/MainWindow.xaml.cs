@@ -627,9 +627,9 @@ namespace WPFLoader
 
             if (!string.IsNullOrWhiteSpace(productCodeOfInstmalledMSI))
             {
-                var dotnetUninstallFullPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess ? @"Sysnative\msiexec.exe" : @"System32\msiexec.exe"));
+                var msiexecFullPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess ? @"Sysnative\msiexec.exe" : @"System32\msiexec.exe"));
                 var uninstallerArgs = $"/x {productCodeOfInstmalledMSI} /passive";
-                ProcessStartInfo startInfo = new ProcessStartInfo(dotnetUninstallFullPath, uninstallerArgs);
+                ProcessStartInfo startInfo = new ProcessStartInfo(msiexecFullPath, uninstallerArgs);
                 Process process = new Process
                 {
                     StartInfo = startInfo

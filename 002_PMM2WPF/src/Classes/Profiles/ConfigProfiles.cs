@@ -117,11 +117,11 @@ namespace PMM2.WPF.Classes.Profiles
             // not a copy.
             ReferenceChannel = settings.ChannelConfig.ReferenceChannel;
             NewVoltageChannels = new List<NewChannel>();
-            foreach(var vogaetChannel in settings.ChannelConfig.VoltageChannelItems)
+            foreach(var voltageChannel in settings.ChannelConfig.VoltageChannelItems)
             {
-                NewChannel channel = new NewChannel(vogaetChannel.IsEnabled, vogaetChannel.Mode, vogaetChannel.IntegrationCycles, vogaetChannel.IntegrationSeconds, 
-                                                    vogaetChannel.SelectedRange, vogaetChannel.TriggerType, vogaetChannel.TriggerLevel, vogaetChannel.IsLowPassEnabled, 
-                                                    vogaetChannel.IsExtCTSwitchOn, vogaetChannel.ExternalCTScale, vogaetChannel.AnalogZeroThreshold, vogaetChannel.AnalogDebounceMs);
+                NewChannel channel = new NewChannel(voltageChannel.IsEnabled, voltageChannel.Mode, voltageChannel.IntegrationCycles, voltageChannel.IntegrationSeconds, 
+                                                    voltageChannel.SelectedRange, voltageChannel.TriggerType, voltageChannel.TriggerLevel, voltageChannel.IsLowPassEnabled, 
+                                                    voltageChannel.IsExtCTSwitchOn, voltageChannel.ExternalCTScale, voltageChannel.AnalogZeroThreshold, voltageChannel.AnalogDebounceMs);
                 NewVoltageChannels.Add(channel);
             }
             NewCurrentChannels = new List<NewChannel>();
