@@ -34,7 +34,7 @@ namespace PMM2.WPF.PlatformSpecific
             finalsize.Height = (int)(SystemParameters.PrimaryScreenHeight * dpiHeightFactor);
             using (System.Drawing.Bitmap screenshot =
                 new System.Drawing.Bitmap((int)(SystemParameters.PrimaryScreenWidth * dpiWidthFactor),
-                                          (int)(finalsize.Height)))
+                                          finalsize.Height))
             {
                 // Copying starts at the desktop origin, so only the primary screen is captured.
                 using (System.Drawing.Graphics screenGraph = System.Drawing.Graphics.FromImage(screenshot))
@@ -60,7 +60,7 @@ namespace PMM2.WPF.PlatformSpecific
             // The element is rendered at 96 DPI, so width and height are pixel sizes and any
             // fractional part is truncated.
             var renderTargetBitmap = new System.Windows.Media.Imaging.RenderTargetBitmap((int)width, (int)heigth, 96d, 96d, System.Windows.Media.PixelFormats.Pbgra32);
-            renderTargetBitmap.Render(uiElement as System.Windows.Media.Visual);
+            renderTargetBitmap.Render(uiElement);
 
             var pngImage = new System.Windows.Media.Imaging.PngBitmapEncoder();
             pngImage.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(renderTargetBitmap));
