@@ -126,10 +126,10 @@ namespace PMM2.WPF.MeterDataModel
             this.TriggerState = pmmData.m_Cfg.m_bIsTriggered;
             this.UpdateCount = pmmData.m_UpdateCount;
 
-            // A FrequencySelection of 0 takes the frequency the driver detects. Any other
-            // selection uses the fixed FrequencyValue. The result is also the base frequency
-            // passed to the FFT below.
-            this.HarmonicsBaseFrequency = (int)baseFrequency.FrequencySelection == 0 ? pmmData.CalculateDetectedFrequency() : baseFrequency.FrequencyValue;
+            // FrequencyDetected takes the frequency the driver detects. Any other selection uses
+            // the fixed FrequencyValue. The result is also the base frequency passed to the FFT
+            // below.
+            this.HarmonicsBaseFrequency = baseFrequency.FrequencySelection == FrequencySetting.FrequencyType.FrequencyDetected ? pmmData.CalculateDetectedFrequency() : baseFrequency.FrequencyValue;
 
             // for each phase channel
             for (int channelIndex = 0; channelIndex < numChannels; channelIndex++)
