@@ -17,8 +17,7 @@ namespace PMM2Common
             {
                 // ProgramFilesX86 is the "Program Files (x86)" folder on 64-bit Windows.
                 string pf = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86);
-                string tryDir = Path.Combine(pf, "Dalleno\\PMM2");
-                return tryDir;
+                return Path.Combine(pf, "Dalleno\\PMM2");
             }
         }
 
@@ -29,8 +28,7 @@ namespace PMM2Common
             {
                 // CommonApplicationData is usually C:\ProgramData.
                 string cad = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
-                string tryDir = Path.Combine(cad, "Dalleno\\PMM2");
-                return tryDir;
+                return Path.Combine(cad, "Dalleno\\PMM2");
             }
         }
 

@@ -26,9 +26,7 @@ namespace PMM2.WPF.Classes.Helpers
             // and NaN stays.
             set
             {
-                var x = value;
-                var y = _MaxVA;
-                if (x > y)
+                if (value > _MaxVA)
                     _MaxVA = value;
                 else if (_MaxVA == null)
                     _MaxVA = value;
@@ -41,9 +39,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MaxVB;
-                if (x > y)
+                if (value > _MaxVB)
                     _MaxVB = value;
                 else if (_MaxVB == null)
                     _MaxVB = value;
@@ -56,9 +52,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MaxVC;
-                if (x > y)
+                if (value > _MaxVC)
                     _MaxVC = value;
                 else if (_MaxVC == null)
                     _MaxVC = value;
@@ -71,9 +65,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MaxVN;
-                if (x > y)
+                if (value > _MaxVN)
                     _MaxVN = value;
                 else if (_MaxVN == null)
                     _MaxVN = value;
@@ -86,9 +78,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MaxIA;
-                if (x > y)
+                if (value > _MaxIA)
                     _MaxIA = value;
                 else if (_MaxIA == null)
                     _MaxIA = value;
@@ -101,9 +91,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MaxIB;
-                if (x > y)
+                if (value > _MaxIB)
                     _MaxIB = value;
                 else if (_MaxIB == null)
                     _MaxIB = value;
@@ -116,9 +104,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MaxIC;
-                if (x > y)
+                if (value > _MaxIC)
                     _MaxIC = value;
                 else if (_MaxIC == null)
                     _MaxIC = value;
@@ -131,9 +117,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MaxIN;
-                if (x > y)
+                if (value > _MaxIN)
                     _MaxIN = value;
                 else if (_MaxIN == null)
                     _MaxIN = value;
@@ -149,9 +133,7 @@ namespace PMM2.WPF.Classes.Helpers
             // and nulls are ignored once a value is held.
             set
             {
-                var x = value;
-                var y = _MinVA;
-                if (x < y)
+                if (value < _MinVA)
                     _MinVA = value;
                 else if (_MinVA == null)
                     _MinVA = value;
@@ -164,9 +146,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MinVB;
-                if (x < y)
+                if (value < _MinVB)
                     _MinVB = value;
                 else if (_MinVB == null)
                     _MinVB = value;
@@ -179,9 +159,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MinVC;
-                if (x < y)
+                if (value < _MinVC)
                     _MinVC = value;
                 else if (_MinVC == null)
                     _MinVC = value;
@@ -194,9 +172,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MinVN;
-                if (x < y)
+                if (value < _MinVN)
                     _MinVN = value;
                 else if (_MinVN == null)
                     _MinVN = value;
@@ -209,9 +185,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MinIA;
-                if (x < y)
+                if (value < _MinIA)
                     _MinIA = value;
                 else if (_MinIA == null)
                     _MinIA = value;
@@ -224,9 +198,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MinIB;
-                if (x < y)
+                if (value < _MinIB)
                     _MinIB = value;
                 else if (_MinIB == null)
                     _MinIB = value;
@@ -239,9 +211,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MinIC;
-                if (x < y)
+                if (value < _MinIC)
                     _MinIC = value;
                 else if (_MinIC == null)
                     _MinIC = value;
@@ -254,9 +224,7 @@ namespace PMM2.WPF.Classes.Helpers
         {
             set
             {
-                var x = value;
-                var y = _MinIN;
-                if (x < y)
+                if (value < _MinIN)
                     _MinIN = value;
                 else if (_MinIN == null)
                     _MinIN = value;
