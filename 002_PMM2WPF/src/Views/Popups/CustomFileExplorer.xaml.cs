@@ -192,7 +192,7 @@ namespace PMM2.WPF.Views.Popups {
         }
         private void SetUIofCsvGrid(string[] limitedData) {
             if (limitedData != null) {
-                Grid ggg = new Grid { ShowGridLines = true };
+                Grid csvGrid = new Grid { ShowGridLines = true };
                 int maxWidth = -1;
                 char seperator = ',';
                 bool containsSeperator = false;
@@ -206,14 +206,14 @@ namespace PMM2.WPF.Views.Popups {
                         continue;
                     }
 
-                    ggg.RowDefinitions.Add(new RowDefinition { Height = new GridLength(26, GridUnitType.Pixel) });
+                    csvGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(26, GridUnitType.Pixel) });
                     var splittIt = limitedData[i].Split(seperator);
                     for (int j = 0; j < splittIt.Length; j++) {
                         // Columns are added as the widest row so far grows; maxWidth is the
                         // highest column index already created.
                         if (j > maxWidth) {
                             maxWidth++;
-                            ggg.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+                            csvGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
                         }
                         var t = splittIt[j];
                         // Empty cells get no label but still keep their column position.
@@ -224,13 +224,13 @@ namespace PMM2.WPF.Views.Popups {
                             if (i < 2 && (i == 0 || containsSeperator)) {
                                 lab.FontWeight = FontWeights.Bold;
                             }
-                            Grid.SetRow(lab, ggg.RowDefinitions.Count - 1);
+                            Grid.SetRow(lab, csvGrid.RowDefinitions.Count - 1);
                             Grid.SetColumn(lab, j);
-                            ggg.Children.Add(lab);
+                            csvGrid.Children.Add(lab);
                         }
                     }
                 }
-                PreviewCsvScrollViewer.Content = ggg;
+                PreviewCsvScrollViewer.Content = csvGrid;
             }
         }
         private void CleanUpResources() {
@@ -690,9 +690,9 @@ namespace PMM2.WPF.Views.Popups {
         
 
         private void WebTransferInfoButton_Click(object sender, RoutedEventArgs e) {
-            WebTransferInfo ccc = new WebTransferInfo(this, 90, 30);
+            WebTransferInfo webInfoPopup = new WebTransferInfo(this, 90, 30);
 
-            ccc.ShowDialog();
+            webInfoPopup.ShowDialog();
 
         }
     }
