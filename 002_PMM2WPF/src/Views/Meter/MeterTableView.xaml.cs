@@ -47,8 +47,8 @@ namespace PMM2.WPF.Views.Meter
             // entries as CurrentChannelItems.
             for (int index = 0; index < 4 && index < _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelItems.Count; index++)
             {
-                bool vEnabled = _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelItems[index].IsEnabled;
-                bool iEnabled = _App.CommonCollections.ConfigSettings.ChannelConfig.VoltageChannelItems[index].IsEnabled;
+                bool currentEnabled = _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelItems[index].IsEnabled;
+                bool voltageEnabled = _App.CommonCollections.ConfigSettings.ChannelConfig.VoltageChannelItems[index].IsEnabled;
                 // Rows 0 and 1 hold the header and column titles, so each channel takes a value
                 // row and a units row after them. For example, channel 0 uses rows 2 and 3, and
                 // channel 3 uses rows 8 and 9.
@@ -68,7 +68,7 @@ namespace PMM2.WPF.Views.Meter
                     case MeterTable.MeterTableType.VoltageMinMax:
                         // Voltage tables follow the VoltageChannelItems entry. Shown rows get back
                         // the star height and 1-pixel units height set in the XAML.
-                        if (iEnabled)
+                        if (voltageEnabled)
                         {
                             MeterTableGrid.RowDefinitions[gridRow].Height = new GridLength(1, GridUnitType.Star); // hiding can result in assigning the value in new channel to all channels
                             // The grid defines ten rows, so this check only matters if units rows
@@ -91,7 +91,7 @@ namespace PMM2.WPF.Views.Meter
                     case MeterTable.MeterTableType.Current:
                     case MeterTable.MeterTableType.CurrentFreq:
                     case MeterTable.MeterTableType.CurrentMinMax:
-                        if (vEnabled)
+                        if (currentEnabled)
                         {
                             MeterTableGrid.RowDefinitions[gridRow].Height = new GridLength(1, GridUnitType.Star); // hiding can result in assigning the value in new channel to all channels
                             if (MeterTableGrid.RowDefinitions.Count > unitsRow)
@@ -111,7 +111,7 @@ namespace PMM2.WPF.Views.Meter
 
                     case MeterTable.MeterTableType.Frequency:
                         // Frequency rows stay visible while either channel entry is enabled.
-                        if (!vEnabled && !iEnabled)
+                        if (!currentEnabled && !voltageEnabled)
                         {
                             MeterTableGrid.RowDefinitions[gridRow].Height = new GridLength(0);
                             if (MeterTableGrid.RowDefinitions.Count > unitsRow)
@@ -133,7 +133,7 @@ namespace PMM2.WPF.Views.Meter
                     case MeterTable.MeterTableType.PowerKvaPf:
                         // Power rows need both entries enabled. Meter types not listed in this
                         // switch leave row heights unchanged.
-                        if (vEnabled & iEnabled)
+                        if (currentEnabled & voltageEnabled)
                         {
                             MeterTableGrid.RowDefinitions[gridRow].Height = new GridLength(1, GridUnitType.Star); // hiding can result in assigning the value in new channel to all channels
                             if (MeterTableGrid.RowDefinitions.Count > unitsRow)
