@@ -144,8 +144,8 @@ namespace PMM2.WPF.Views.ConfigurationPages
             else
             {
                 // notify doesnt have required files
-                DisplayMessageDlg dlgNoCalFile = new DisplayMessageDlg(_App.MainWindow, languageNotFoundText);
-                dlgNoCalFile.ShowDialog();
+                DisplayMessageDlg dlgNoLanguageFile = new DisplayMessageDlg(_App.MainWindow, languageNotFoundText);
+                dlgNoLanguageFile.ShowDialog();
             }
 
             if (updateLanguages)

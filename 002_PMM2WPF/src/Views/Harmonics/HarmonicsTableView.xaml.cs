@@ -173,7 +173,7 @@ namespace PMM2.WPF.Views.Harmonics
 
             // The list must have at least three entries for phases A to C. The fourth channel uses
             // Channel4Label instead.
-            List<string> CurrentLabels = settings.PhaseLabelsByType[settings.SelectedPhaseLabel];
+            List<string> phaseLabels = settings.PhaseLabelsByType[settings.SelectedPhaseLabel];
 
             HarmonicGrid.Columns.Clear();
 
@@ -217,7 +217,7 @@ namespace PMM2.WPF.Views.Harmonics
                     MappingName = "VA",
                     CellStyleSelector = style,
                     HeaderStyle = GetColHeaderStyle(Colors.Red, 20),
-                    HeaderText = settings.VoltageCharLabelLetter + CurrentLabels[0],
+                    HeaderText = settings.VoltageCharLabelLetter + phaseLabels[0],
                     NumberDecimalDigits = 2,
                     TextAlignment = TextAlignment.Center
                 });
@@ -230,7 +230,7 @@ namespace PMM2.WPF.Views.Harmonics
                     MappingName = "VB",
                     CellStyleSelector = style,
                     HeaderStyle = GetColHeaderStyle(Colors.Red, 20),
-                    HeaderText = settings.VoltageCharLabelLetter + CurrentLabels[1],
+                    HeaderText = settings.VoltageCharLabelLetter + phaseLabels[1],
                     NumberDecimalDigits = 2,
                     TextAlignment = TextAlignment.Center
                 });
@@ -243,7 +243,7 @@ namespace PMM2.WPF.Views.Harmonics
                     MappingName = "VC",
                     CellStyleSelector = style,
                     HeaderStyle = GetColHeaderStyle(Colors.Red, 20),
-                    HeaderText = settings.VoltageCharLabelLetter + CurrentLabels[2],
+                    HeaderText = settings.VoltageCharLabelLetter + phaseLabels[2],
                     NumberDecimalDigits = 2,
                     TextAlignment = TextAlignment.Center
                 });
@@ -280,7 +280,7 @@ namespace PMM2.WPF.Views.Harmonics
                     MappingName = "IA",
                     CellStyleSelector = style,
                     HeaderStyle = GetColHeaderStyle(Colors.Yellow, 20),
-                    HeaderText = "I" + CurrentLabels[0],
+                    HeaderText = "I" + phaseLabels[0],
                     NumberDecimalDigits = 2,
                     TextAlignment = TextAlignment.Center
                 });
@@ -293,7 +293,7 @@ namespace PMM2.WPF.Views.Harmonics
                     MappingName = "IB",
                     CellStyleSelector = style,
                     HeaderStyle = GetColHeaderStyle(Colors.Yellow, 20),
-                    HeaderText = "I" + CurrentLabels[1],
+                    HeaderText = "I" + phaseLabels[1],
                     NumberDecimalDigits = 2,
                     TextAlignment = TextAlignment.Center
                 });
@@ -306,7 +306,7 @@ namespace PMM2.WPF.Views.Harmonics
                     MappingName = "IC",
                     CellStyleSelector = style,
                     HeaderStyle = GetColHeaderStyle(Colors.Yellow, 20),
-                    HeaderText = "I" + CurrentLabels[2],
+                    HeaderText = "I" + phaseLabels[2],
                     NumberDecimalDigits = 2,
                     TextAlignment = TextAlignment.Center
                 });
@@ -336,9 +336,9 @@ namespace PMM2.WPF.Views.Harmonics
             ViewModel.CurrentEnableRow.ChannelCDisplayed = _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelItems[2].IsEnabled;
             ViewModel.CurrentEnableRow.ChannelNDisplayed = _App.CommonCollections.ConfigSettings.ChannelConfig.CurrentChannelItems[3].IsEnabled;
 
-            ViewModel.PhaseALabel = "Phase " + CurrentLabels[0];
-            ViewModel.PhaseBLabel = "Phase " + CurrentLabels[1];
-            ViewModel.PhaseCLabel = "Phase " + CurrentLabels[2];
+            ViewModel.PhaseALabel = "Phase " + phaseLabels[0];
+            ViewModel.PhaseBLabel = "Phase " + phaseLabels[1];
+            ViewModel.PhaseCLabel = "Phase " + phaseLabels[2];
             ViewModel.PhaseDLabel = "Phase " + settings.Channel4Label;
         }
 

@@ -600,7 +600,7 @@ namespace PMM2.WPF.Views.Meter
 
         private string GetEmbeddedFileAndWriteOut(string dirPath, string fileName)
         {
-            var rtncode = System.IO.Path.Combine(dirPath, fileName);
+            var filePath = System.IO.Path.Combine(dirPath, fileName);
             try
             {
                 _App.Storage.CreateFolderOnDevice(dirPath);
@@ -619,7 +619,7 @@ namespace PMM2.WPF.Views.Meter
                             using (Stream resFilestream = assembly.GetManifestResourceStream(name))
                             {
                                 resFilestream.CopyTo(ms);
-                                _App.Storage.LocalFileWriteAllBytes(rtncode, ms.ToArray());
+                                _App.Storage.LocalFileWriteAllBytes(filePath, ms.ToArray());
                             }
                             break;
                         }
@@ -628,9 +628,9 @@ namespace PMM2.WPF.Views.Meter
             }
             catch (Exception Ex)
             {
-                LogHelper.LogDriverError("Issue gettng embedded:" + rtncode, Ex);
+                LogHelper.LogDriverError("Issue gettng embedded:" + filePath, Ex);
             }
-            return rtncode;
+            return filePath;
         }
     }
 }

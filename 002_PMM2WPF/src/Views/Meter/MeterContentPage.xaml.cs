@@ -672,14 +672,14 @@ namespace PMM2.WPF.Views.Meter
 
         private void ButtonHelp_Clicked(object sender, RoutedEventArgs e)
         {
-            HelpsHTMLViewer h = new HelpsHTMLViewer(_App.ThisIsDallenoHardware);
-            h.Show();
+            HelpsHTMLViewer helpViewer = new HelpsHTMLViewer(_App.ThisIsDallenoHardware);
+            helpViewer.Show();
         }
 
         private void ButtonFileExploring_Click(object sender, RoutedEventArgs e)
         {
-            var x = new CustomFileExplorer();
-            x.Show();
+            var fileExplorer = new CustomFileExplorer();
+            fileExplorer.Show();
         }
     }
 }

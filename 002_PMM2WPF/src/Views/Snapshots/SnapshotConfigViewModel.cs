@@ -106,9 +106,9 @@ namespace PMM2.WPF.Views.Snapshots
                     // message changes.
                     if (IsImageCaptureEnabled || IsDataCaptureEnabled)
                     {
-                        var ext = isNewSeries ? AppResources.RecordingConfigViewModel_MakingNewFile : AppResources.RecordingConfigViewModel_AppendingFile;
+                        var creatingOrAppendingMessage = isNewSeries ? AppResources.RecordingConfigViewModel_MakingNewFile : AppResources.RecordingConfigViewModel_AppendingFile;
 
-                        MessageAboutFile = ext + Environment.NewLine + Path.GetFileNameWithoutExtension(value);
+                        MessageAboutFile = creatingOrAppendingMessage + Environment.NewLine + Path.GetFileNameWithoutExtension(value);
 
                         // Stored without extension; GetCaptureTypeExtension adds it at save time.
                         _SnapshotFileName = Path.GetFileNameWithoutExtension(value);
