@@ -23,7 +23,7 @@ namespace PMM2.WPF.Views.CustomUserForms
             MinWidth = minWidth;
             // The owner is set before the window is shown, so WindowStartupLocation CenterOwner
             // can center on the main window.
-            Owner = (System.Windows.Application.Current as App).MainWindow as Window;
+            Owner = (System.Windows.Application.Current as App).MainWindow;
             _ManageCustomFormVM = manageCustomFormVM;
             InitializeComponent();
             Toplabel.Content = LocalizationResources.AppResources.ConnectionScreenPopup_Name_Label;

@@ -184,7 +184,7 @@ namespace PMM2.WPF.Views.Meter
                     ChartAxis axis;
                     
                     //"x-axis" is phase
-                    axis = _PhaseAxis as ChartAxis;
+                    axis = _PhaseAxis;
                     axis.Name = "XAxis";
                     axis.ShowGridLines = true;
                     axis.AxisLineStyle = lsLine;
@@ -238,7 +238,7 @@ namespace PMM2.WPF.Views.Meter
 
                     
                     //"y-axis" is amplitude V&A
-                    axis = _Voltage_CurrentAxis as ChartAxis;
+                    axis = _Voltage_CurrentAxis;
                     axis.Name = "YAxis";
                     _Voltage_CurrentAxis.Minimum = 0;
                     // The amplitude axis is hidden. Its Maximum is reset on every data frame in

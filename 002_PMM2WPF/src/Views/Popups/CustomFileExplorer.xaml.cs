@@ -76,7 +76,7 @@ namespace PMM2.WPF.Views.Popups {
                 if (PdfFile != null)
                     PdfFile.Close();
                 PdfFile = new FileStream(fullPath, FileMode.OpenOrCreate);
-                pdfViewer.ItemSource = (object)PdfFile;
+                pdfViewer.ItemSource = PdfFile;
                 ((UIElement)this.pdfViewer).Visibility = Visibility.Visible;
             } catch (Exception ex) {
                 MessageBox.Show($"Issue opening PDF{Environment.NewLine}{ex}");

@@ -37,7 +37,7 @@ namespace PMM2.WPF.Views.Recordings
         {
             _App = Application.Current as App;
             // Owner must be set before the window is shown for CenterOwner to apply.
-            this.Owner = (Window)_App.MainWindow;
+            this.Owner = _App.MainWindow;
             InitializeComponent();
             ViewModel = new RecordingConfigViewModel(_App);
             this.DataContext = ViewModel;
