@@ -128,8 +128,7 @@ namespace PMM2.WPF.Views.Meter
         {
             // The row buttons take the ChannelConfigItem of their template row as DataContext. Any
             // other context leaves the click with no effect.
-            object ctxt = ((Button)sender).DataContext;
-            ChannelConfigItem channelItem = ctxt as ChannelConfigItem;
+            ChannelConfigItem channelItem = ((Button)sender).DataContext as ChannelConfigItem;
 
             if (channelItem != null)
             {
@@ -144,8 +143,7 @@ namespace PMM2.WPF.Views.Meter
         }
         private void ButtonChannelRange_Clicked(object sender, RoutedEventArgs e)
         {
-            object ctxt = ((Button)sender).DataContext;
-            ChannelConfigItem channelItem = ctxt as ChannelConfigItem;
+            ChannelConfigItem channelItem = ((Button)sender).DataContext as ChannelConfigItem;
             if (channelItem != null)
             {
                 PopupPickerViewModel picker = new PopupPickerViewModel(AppResources.ChannelControlPage_SelectRange);
@@ -167,8 +165,7 @@ namespace PMM2.WPF.Views.Meter
         }
         private void ButtonTriggerType_Clicked(object sender, RoutedEventArgs e)
         {
-            object ctxt = ((Button)sender).DataContext;
-            ChannelConfigItem channelItem = ctxt as ChannelConfigItem;
+            ChannelConfigItem channelItem = ((Button)sender).DataContext as ChannelConfigItem;
             if (channelItem != null)
             {
                 PopupPickerViewModel picker = new PopupPickerViewModel(AppResources.ChannelControlPage_SelectTrigger);

@@ -237,52 +237,52 @@ namespace PMM2.WPF.Views.Meter
 
         private void SwitchEnableCurrentFreqTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableCurrentFreqTable);
+            GetToggledTableCount(this.SwitchEnableCurrentFreqTable);
         }
 
         private void SwitchEnableCurrentTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableCurrentTable);
+            GetToggledTableCount(this.SwitchEnableCurrentTable);
         }
 
         private void SwitchEnableCurrentMinMaxTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableCurrentMinMaxTable);
+            GetToggledTableCount(this.SwitchEnableCurrentMinMaxTable);
         }
 
         private void SwitchEnableVoltageFreqTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableVoltageFreqTable);
+            GetToggledTableCount(this.SwitchEnableVoltageFreqTable);
         }
 
         private void SwitchEnableVoltageTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableVoltageTable);
+            GetToggledTableCount(this.SwitchEnableVoltageTable);
         }
 
         private void SwitchEnableVoltageMinMaxTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableVoltageMinMaxTable);
+            GetToggledTableCount(this.SwitchEnableVoltageMinMaxTable);
         }
 
         private void SwitchEnableFrequencyTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableFrequencyTable);
+            GetToggledTableCount(this.SwitchEnableFrequencyTable);
         }
 
         private void SwitchEnablePowerTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnablePowerTable);
+            GetToggledTableCount(this.SwitchEnablePowerTable);
         }
 
         private void SwitchEnablePowerKvaPfTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnablePowerKvaPfTable);
+            GetToggledTableCount(this.SwitchEnablePowerKvaPfTable);
         }
 
         private void SwitchEnableTimerTable_Changed(object sender, RoutedEventArgs e)
         {
-            var tableCount = GetToggledTableCount(this.SwitchEnableTimerTable);
+            GetToggledTableCount(this.SwitchEnableTimerTable);
         }
 
         private void CombinedChart_Clicked(object sender, EventArgs e)

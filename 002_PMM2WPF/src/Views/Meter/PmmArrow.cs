@@ -21,7 +21,6 @@ namespace PMM2.WPF.Views.Meter
         {
             try
             {
-                App app = Application.Current as App;
                 ChartAdornment adornment = DataContext as ChartAdornment;
                 ObservableCollection<NotifyPolarPoint> notifyPolarPoints = adornment.Series.ItemsSource as ObservableCollection<NotifyPolarPoint>;
                 // Draws nothing for a zero or negative value, or when the series is not bound to

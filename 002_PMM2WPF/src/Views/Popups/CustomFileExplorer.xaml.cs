@@ -174,7 +174,7 @@ namespace PMM2.WPF.Views.Popups {
                     long roughGoBackPoint = LocalFile.Length - fileToLargeToReadAllOf;
                     reader.BaseStream.Position = roughGoBackPoint < 0 ? 0 : roughGoBackPoint;
                     // The jump usually lands mid-line, so this partial line is discarded.
-                    string restOfLine = reader.ReadLine();
+                    reader.ReadLine();
                     while (!reader.EndOfStream) {
                         bufferList.Add(reader.ReadLine());
                     }

@@ -196,8 +196,7 @@ namespace PMM2.WPF.Views.Recordings
             {
                 // Mapping back from the description needs each MaxTimeUnitsEnum description to be
                 // unique.
-                RecordingConfigViewModel.MaxTimeUnitsEnum tempUnits = EnumHelper.GetValueFromDescription<RecordingConfigViewModel.MaxTimeUnitsEnum>(popupPickerViewModel.SelectedButtonText);
-                ViewModel.MaxTimeUnits = tempUnits;
+                ViewModel.MaxTimeUnits = EnumHelper.GetValueFromDescription<RecordingConfigViewModel.MaxTimeUnitsEnum>(popupPickerViewModel.SelectedButtonText);
             }
         }
 
