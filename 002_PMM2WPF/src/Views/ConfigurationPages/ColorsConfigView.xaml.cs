@@ -135,8 +135,8 @@ namespace PMM2.WPF.Views.ConfigurationPages
                 // ColorPickerPopupOnColorChanged reads it to find where the colour goes.
                 this._ActiveClickedColorButton = taggedButton;
 
-                ColorPicker.ColorPickerPopup _ColorPickerPopup = new ColorPicker.ColorPickerPopup();
-                _ColorPickerPopup.ColorChanged += ColorPickerPopupOnColorChanged;
+                ColorPicker.ColorPickerPopup colorPickerPopup = new ColorPicker.ColorPickerPopup();
+                colorPickerPopup.ColorChanged += ColorPickerPopupOnColorChanged;
                 // Precondition: the button's Background is a SolidColorBrush. Any other brush type
                 // throws InvalidCastException, and a null Background throws when reading Color.
                 var solidColorBrushColor = (SolidColorBrush)this._ActiveClickedColorButton.Background;
@@ -144,8 +144,8 @@ namespace PMM2.WPF.Views.ConfigurationPages
 
                 // Starts the picker at the button's current colour, so it opens on the colour
                 // already in use.
-                _ColorPickerPopup.ReinitializeColorPicker(autoColor);
-                _ColorPickerPopup.ShowDialog();
+                colorPickerPopup.ReinitializeColorPicker(autoColor);
+                colorPickerPopup.ShowDialog();
             }
         }
         #endregion EventMethods
