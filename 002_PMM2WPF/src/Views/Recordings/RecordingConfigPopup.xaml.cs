@@ -37,7 +37,7 @@ namespace PMM2.WPF.Views.Recordings
         {
             _App = Application.Current as App;
             // Owner must be set before the window is shown for CenterOwner to apply.
-            this.Owner = (Window)_App.MainWindow;
+            this.Owner = _App.MainWindow;
             InitializeComponent();
             ViewModel = new RecordingConfigViewModel(_App);
             this.DataContext = ViewModel;
@@ -196,8 +196,7 @@ namespace PMM2.WPF.Views.Recordings
             {
                 // Mapping back from the description needs each MaxTimeUnitsEnum description to be
                 // unique.
-                RecordingConfigViewModel.MaxTimeUnitsEnum tempUnits = EnumHelper.GetValueFromDescription<RecordingConfigViewModel.MaxTimeUnitsEnum>(popupPickerViewModel.SelectedButtonText);
-                ViewModel.MaxTimeUnits = tempUnits;
+                ViewModel.MaxTimeUnits = EnumHelper.GetValueFromDescription<RecordingConfigViewModel.MaxTimeUnitsEnum>(popupPickerViewModel.SelectedButtonText);
             }
         }
 
