@@ -399,7 +399,7 @@ namespace PMM2.WPF.Views.Meter
                 _App.CommonCollections.GetMeterTableByType(MeterTable.MeterTableType.PowerKvaPf).IsVisible = false;
                 powerIndex = allTables.FindIndex(t => t.Item2.Type == TableViewModel.TableType.Meter
                                                           && ((MeterTable)t.Item2).MeterType ==
-                                                          MeterTable.MeterTableType.Power);
+                                                          MeterTable.MeterTableType.PowerKvaPf);
                 if (powerIndex >= 0)
                 {
                     allTables.RemoveAt(powerIndex);
