@@ -78,7 +78,6 @@ namespace PelneRix
 				ResultValue = TouchPadDisplay.Content.ToString();
 				Close();
 			}
-			string test = e.Key.ToString();
 		}
 
 		static readonly char[] charToCompar = new char[] { '1', '2', '3', '4', '5', '6', '7', '8', '9', '0' };

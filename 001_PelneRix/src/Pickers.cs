@@ -453,7 +453,6 @@ namespace PelneRix
             }
             catch (SocketException se)
             {
-                string message = se.Message;
                 IsDetectDevicesRunning = false;
                 mg.Log("DetectDevices(): Socket exception occurred while setting up broadcast for devices." + se.ToString());
 
@@ -522,14 +521,12 @@ namespace PelneRix
                         if (receivedBytes.Length > 0)
                         {
                             str = Encoding.ASCII.GetString(receivedBytes);
-                            int count = _DetectedDevices.Count();
                             Console.WriteLine("ReceiveData = " + str);
                             // A reply counts only if it contains nameFlag anywhere, as a
                             // case-sensitive substring.
                             if (str.Contains(nameFlag))
                             {
                                 strDeviceIp = _ReceiveEndPoint.Address.ToString();
-                                string port = _ReceiveEndPoint.Port.ToString();
                                 Console.WriteLine("IP ADDress = " + strDeviceIp);
                                 string s = strDeviceIp + "  --  " + str;
                                 DallenoDeviceInfo pmmDevice = new DallenoDeviceInfo(s, strDeviceIp);
@@ -576,9 +573,8 @@ namespace PelneRix
                     else
                         mg.Log("ListenForUdpBroadcasts(): Socket exception occurred.");
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string message = ex.Message;
                     mg.Log("ListenForUdpBroadcasts(): Error occurred while broadcasting for PMM2 devices.");
                 }
 

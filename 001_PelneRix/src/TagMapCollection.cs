@@ -64,7 +64,7 @@ namespace PelneRix
                 {
                     // If the existing file cannot be read, pdbXml stays null and the file is left
                     // untouched.
-                    MessageWindow dlg = new MessageWindow(PelneRix.Properties.Resources.XamlReadFailed, "30");
+                    new MessageWindow(PelneRix.Properties.Resources.XamlReadFailed, "30");
                 }
             }
             if (pdbXml != null)
@@ -250,7 +250,6 @@ namespace PelneRix
                                 if (tag != null)
                                 {
                                     tag.m_sValue = tagVar.TagValue.ToString();
-                                    double val = tag.m_dValue;
                                 }
                             }
                         }
@@ -359,7 +358,7 @@ namespace PelneRix
             }
             catch
             {
-                MessageWindow dlg = new MessageWindow(PelneRix.Properties.Resources.FileReadFailed, "30");
+                new MessageWindow(PelneRix.Properties.Resources.FileReadFailed, "30");
             }
         }
     }

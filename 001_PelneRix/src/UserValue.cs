@@ -709,10 +709,6 @@ namespace PelneRix
                 if (control is Button)
                     tagValue.IncrementImage();
 
-                if (control is CheckBox)
-                {
-                    CheckBox ck = (CheckBox)control;
-                }
                 if (tagValue.IsPmmRead)
                 {
                     tagValue.ReadPmm();

@@ -39,8 +39,6 @@ namespace PelneRix
         /// </summary>
         public XamlEditor(string fileName)
         {
-            String resource = PelneRix.Properties.Resources.SaveXaml;
-
             FileName = fileName;
             InitializeComponent();
             this.Owner = mg.Main;

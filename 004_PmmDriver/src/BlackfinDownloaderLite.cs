@@ -95,8 +95,6 @@ namespace PmmDriver
         /// </summary>
         public void Connect()
         {
-            string OEarch = Environment.OSVersion.Platform.ToString();
-
             if (!deviceInfo.m_IsInBFmode)
             {
                 this.SetupRtsConnection();
@@ -289,8 +287,6 @@ namespace PmmDriver
             }
             catch (SocketException sEx)
             {
-                String rcvMessage2 = sEx.Message;
-
                 this.UpdateStatus("Received timeout on QLR cmd.");
                 PmmDriverLogger.LogError("BlackfinDownloaderLite:QueryLoaderRev(): SocketException occurred while receiving response from loader revision query. Shutting down and closing TCP socket.", sEx);
                 tcpSocket.Shutdown(SocketShutdown.Both);
@@ -595,7 +591,6 @@ namespace PmmDriver
                 }
                 catch (SocketException ex)
                 {
-                    String recv_message = ex.Message;
                     this.UpdateStatus("Lost connection to the unit. Check the unit's connection and try again.");
                     PmmDriverLogger.LogError("BlackfinDownloaderLite:DoExecuteDownload(): SocketException: Received timeout on data packet number " + DataBuffNo + ". Shutting down and closing TCP socket.", ex);
                     tcpSocket.Shutdown(SocketShutdown.Both);
@@ -639,7 +634,6 @@ namespace PmmDriver
                     }
                     catch (SocketException ex)
                     {
-                        String recv_message = ex.Message;
                         this.UpdateStatus("Received timeout on Program Complete response.");
                         PmmDriverLogger.LogError("BlackfinDownloaderLite:DoExecuteDownload(): SocketException: Received timeout on Program Complete response. Shutting down and closing TCP socket.", ex);
                         tcpSocket.Shutdown(SocketShutdown.Both);

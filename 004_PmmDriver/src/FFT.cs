@@ -502,8 +502,6 @@ namespace PmmDriver
             double imag;
             double ampl;
 
-            double[] buffer = new double[m_NumOfResults];
-
             for (idx = 0; idx < m_NumOfResults; idx++)
             {
                 real = (FFT_output[idx]);
@@ -524,7 +522,6 @@ namespace PmmDriver
                 // the same scaling, so its value is √2 times the magnitude of the cycle's mean.
                 var normed_ampl = 2 * (ampl) / FFT_SIZE;
                 FFT_result[idx] += (normed_ampl / Math.Sqrt(2));
-                buffer[idx] = normed_ampl / Math.Sqrt(2);
             }
         }
         /// <summary>
@@ -610,7 +607,6 @@ namespace PmmDriver
             }
             catch(Exception e)
             {
-                string message = e.Message;
                 PmmDriverLogger.LogError("FFT:GetFFT(): Encountered error while getting FFT.", e);
             }
             
