@@ -584,7 +584,7 @@ namespace PelneRix
 			get
 			{
 				// Header status follows position, so it changes when rows are renumbered.
-				return Parent.IsHeader((TableRow)this);
+				return Parent.IsHeader(this);
 			}
 		}
 
@@ -805,7 +805,7 @@ namespace PelneRix
 		public void OnChecked(object sender, System.Windows.RoutedEventArgs e)
 		{
 			System.Windows.Controls.Control control = (Control)sender;
-			TagValue tv = TagValueConverter.GetTagValue(GetTagStr(control), (System.Windows.Controls.Control)control);
+			TagValue tv = TagValueConverter.GetTagValue(GetTagStr(control), control);
 			if ( tv != null)
 			{
 				tv.Value = "1";
@@ -818,7 +818,7 @@ namespace PelneRix
 		public void OnUnChecked(object sender, System.Windows.RoutedEventArgs e)
 		{
 			Control control = (Control)sender;
-			TagValue tv = TagValueConverter.GetTagValue(GetTagStr(control), (System.Windows.Controls.Control)control);
+			TagValue tv = TagValueConverter.GetTagValue(GetTagStr(control), control);
 			if (tv != null)
 			{
 				tv.Value = "0";
@@ -1134,7 +1134,7 @@ namespace PelneRix
 						double aspectRatio = (double)image.Height / (double)image.Width;
 						// Scaled to the page width with its aspect kept on one page, e.g. a
 						// 1000x1500 capture on a 500-wide page is drawn 500x750.
-						g.DrawImage(image, 0, 0, (float)page.GetClientSize().Width, page.GetClientSize().Width * (float)aspectRatio);
+						g.DrawImage(image, 0, 0, page.GetClientSize().Width, page.GetClientSize().Width * (float)aspectRatio);
 					}
 
 					document.Save(ms);
@@ -1153,7 +1153,7 @@ namespace PelneRix
 			rtb.Render(uiElement);
 
 			var encoder = new PngBitmapEncoder(); // uses Png format because it seems better looking than jpg for pdf's.
-			encoder.Frames.Add(BitmapFrame.Create((BitmapSource)rtb));
+			encoder.Frames.Add(BitmapFrame.Create(rtb));
 			using (MemoryStream stream = new MemoryStream())
 			{
 				encoder.Save(stream);
