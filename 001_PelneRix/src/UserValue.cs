@@ -911,8 +911,7 @@ namespace PelneRix
                     retVal = retVal + var.Tag + ",";
                     if (var.m_ImageData != null)
                     {
-                        string data = mg.Bytes2HexString(var.m_ImageData);
-                        retVal = retVal + data + "\n";
+                        retVal = retVal + mg.Bytes2HexString(var.m_ImageData) + "\n";
 
                     }
                     else
@@ -989,8 +988,7 @@ namespace PelneRix
                 return (DateTime.Now).ToString("g");
             if (dateTime == "autotime")
                 return (DateTime.Now).ToString("t");
-			string msg = ValueToRead;
-			return mg.vbScript.Calc(msg);
+			return mg.vbScript.Calc(ValueToRead);
         }
 
 
