@@ -569,12 +569,12 @@ namespace PmmDriver
                     tcpSocket.Receive(receiveDataBuff, receiveDataBuff.Length, SocketFlags.None);
                     string rcv_message = System.Text.Encoding.ASCII.GetString(receiveDataBuff);
 
-                    int ppp = this.ProgressBarData + BytesSent;
+                    int progress = this.ProgressBarData + BytesSent;
 
                     // Progress grows by full 512-byte sends, so it can run past the file length.
                     // The cap holds it there: for a 1300-byte file, 1024 + 512 = 1536 is shown as
                     // 1300.
-                    this.ProgressBarData = ppp > TotalBurnSz4Erase ? TotalBurnSz4Erase : ppp;
+                    this.ProgressBarData = progress > TotalBurnSz4Erase ? TotalBurnSz4Erase : progress;
                                         
                     this.UpdateProgress(this.ProgressBarData, TotalBurnSz4Erase);
 

@@ -13,12 +13,12 @@ namespace PmmDriver
 
         public Dump(string FileName, bool ReadingsOrWaveforms)
         {
-            string moa = "RD";
-            if (!ReadingsOrWaveforms) moa = "WV";
+            string kind = "RD";
+            if (!ReadingsOrWaveforms) kind = "WV";
             // E.g. "log" with readings becomes "log_RD_" plus a 14-digit local time and ".csv".
             // Two instances created in the same second share a file, and the later header
             // overwrites it.
-            m_FileName = FileName + "_" + moa + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".csv";
+            m_FileName = FileName + "_" + kind + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".csv";
             m_ReadingsOrWaveforms = ReadingsOrWaveforms;
             CreateHeader();
         }
