@@ -54,7 +54,7 @@ namespace PmmDriver
             {
                 // _DeviceDetecter is assigned only here, and only when the loader's device is
                 // valid; ProgramNewLoaderFile subscribes to it, so this must run first.
-                _DeviceDetecter = new UdpDeviceDetecter(3000, false, 8002, 8001, "");
+                _DeviceDetecter = new UdpDeviceDetecter(3000, false, g.m_BroadcastTxPort, g.m_BroadcastRxPort, "");
                 SetStatusMessage("Ready");
             }
             else
