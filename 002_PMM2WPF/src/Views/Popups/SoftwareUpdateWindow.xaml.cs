@@ -43,7 +43,8 @@ namespace PMM2.WPF.Views.Popups
 
             string noteVersion = "";
 
-            string myVersion = FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).FileVersion;
+            var myInfo = FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
+            string myVersion = myInfo.FileVersion;
 
             if (VersionInfo != null && ProposedFile != null)
             {
@@ -53,7 +54,6 @@ namespace PMM2.WPF.Views.Popups
                 }
                 else
                 {
-                    var myInfo = FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
                     var proposedNumeric = new Version(VersionInfo.FileMajorPart, VersionInfo.FileMinorPart, VersionInfo.FileBuildPart, VersionInfo.FilePrivatePart);
                     var myNumeric = new Version(myInfo.FileMajorPart, myInfo.FileMinorPart, myInfo.FileBuildPart, myInfo.FilePrivatePart);
                     noteVersion = myNumeric.CompareTo(proposedNumeric) > 0 ? AppResources.SoftwareUpdateWindow_NoteDowngrade : AppResources.SoftwareUpdateWindow_NoteUpgrade;
