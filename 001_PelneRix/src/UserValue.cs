@@ -625,10 +625,10 @@ namespace PelneRix
 			string comma = "";  // skip the comma for the first value in row
             foreach (TagValue var in this.TagValues)
 			{
-                // Live readings are left out of the CSV, as for single values.
+                // Live readings are left out of the CSV, and commas in a value become 'æ', as for single values.
                 if (!var.IsLiveRead)
                 {
-                    retVal = retVal + comma + var.ValueStr;
+                    retVal = retVal + comma + var.ValueStr.Replace(',', 'æ');
                     comma = ",";
                 }
 			}

@@ -149,8 +149,9 @@ namespace PMM2.WPF.Classes.Settings
             Rotation = RotationDirection.CCW;
             RotationDegrees = 0;
             _XAxis0 = XAxis0Side.Right;
-            // The direct field writes above skipped the setters that normally refresh these
-            // labels.
+            // The direct field writes above skipped the setters that normally refresh the rotation
+            // and these labels.
+            UpdateRotationDegrees();
             UpdateXAxisLabels();
             UpdateYAxisLabels();
         }
