@@ -147,7 +147,6 @@ namespace PMM2.WPF.Classes.Settings
             // Rotation goes through its setter so that ImageScaleX gets a value.
             _Convention = PhaseConvention.ThreeSixtyLag;
             Rotation = RotationDirection.CCW;
-            RotationDegrees = 0;
             _XAxis0 = XAxis0Side.Right;
             // The direct field writes above skipped the setters that normally refresh the rotation
             // and these labels.
